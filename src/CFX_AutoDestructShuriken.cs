@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+	public bool OnlyDeactivate;
+	void OnEnable()
+	{
+		StartCoroutine("CheckIfAlive");
+	}
+
+	/// <summary>
+	/// Polls every 0.5 s. IsAlive(true) includes child systems, so removal waits for all of them to
+	/// finish.
+	/// </summary>
+	IEnumerator CheckIfAlive()
+	{
+		while (true)
+		{
+			yield return new WaitForSeconds(0.5f);
+			if (!GetComponent<ParticleSystem>().IsAlive(true))
+			{
+				if (OnlyDeactivate)
+				{
+					gameObject.SetActive(false);
+				}
+				else
+				{
+					Destroy(gameObject);
+				}
+				break;
+			}
+		}
+	}
+}
