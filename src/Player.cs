@@ -1,7 +1,7 @@
 using Rewired;
 using UnityEngine;
 
-public class Player : Character
+public partial class Player : Character
 {
     /// <summary>
     /// Runs one frame of AI for a computer-controlled fighter. The states are checked in one flat

@@ -58,7 +58,7 @@ public class uipromoteIAP : MonoBehaviour
 		if (fadingOut)
 		{
 			// set back cur popup
-			if (this == GameUI.uiPopupActive)
+			if (gameObject == GameUI.uiPopupActive)
 			{
 				GameUI.uiPopupActive = null;
 			}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+public class EffectsTests
+{
+	[Fact]
+	public void RotateSpinsHundredDegreesASecondAboutY()
+	{
+		Scene.Reset();
+		Rotate rotate = Scene.Add<Rotate>("spinner");
+		Scene.Run(50);
+		Assert.InRange(rotate.transform.eulerAngles.y, 99f, 101f);
+	}
+
+	[Fact]
+	public void ParticleCleanUpDestroysOrDeactivatesOnceTheSystemIsDead()
+	{
+		Scene.Reset();
+		CFX_AutoDestructShuriken fx = Scene.Add<CFX_AutoDestructShuriken>("fx");
+		GameObject fxObj = fx.gameObject;
+		CFX_AutoDestructShuriken once = Scene.Add<CFX_AutoDestructShuriken>("fxOnce");
+		once.OnlyDeactivate = true;
+		Scene.Run(30);
+		Assert.True(fxObj);
+		Scene.Run(60);
+		Assert.False(fxObj);
+		Assert.True(once.gameObject);
+		Assert.False(once.gameObject.activeSelf);
+	}
+}
+
+public class PopupTests
+{
+	[Fact]
+	public void MessagePopupShowsSuccessThenFailed()
+	{
+		Scene.Reset();
+		GameObject popup = Scene.View("uimessage");
+		uimessage msg = popup.GetComponent<uimessage>();
+		msg.setMessage("done");
+		Assert.Equal("done", popup.transform.Find("message").GetComponent<TMPro.TextMeshProUGUI>().text);
+		Assert.True(popup.transform.Find("TextSuccess").gameObject.activeSelf);
+		Assert.False(popup.transform.Find("TextFailed").gameObject.activeSelf);
+		msg.setTextFailed("x");
+		Assert.False(popup.transform.Find("message").gameObject.activeSelf);
+		Assert.True(popup.transform.Find("TextFailed").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ShareVideoPopupDestroysItsObject()
+	{
+		Scene.Reset();
+		shareVideoPopup popup = Scene.Add<shareVideoPopup>("popupShare");
+		GameObject obj = popup.gameObject;
+		popup.DestroySelf();
+		Scene.Run(1);
+		Assert.False(obj);
+	}
+}
