@@ -101,6 +101,25 @@ public class GameUI : MonoBehaviour
 		instance = this;
 	}
 
+	void FixedUpdate ()
+	{
+		stateFrame++;
+		updateJoystick ();
+	}
+
+	// --- joystick: the arrow keys give player 0's stick; Sin(angle) > 0 is right, Cos(angle) > 0 is up (into the screen)
+	static void updateJoystick ()
+	{
+		float x = (Input.GetKey (KeyCode.RightArrow) ? 1 : 0) - (Input.GetKey (KeyCode.LeftArrow) ? 1 : 0);
+		float y = (Input.GetKey (KeyCode.UpArrow) ? 1 : 0) - (Input.GetKey (KeyCode.DownArrow) ? 1 : 0);
+		if (x != 0 || y != 0) {
+			joyAngle [0] = Mathf.Atan2 (x, y);
+			joyDist [0] = 100;
+		} else {
+			joyDist [0] = 0;
+		}
+	}
+
 	public static void setState (int s)
 	{
 		prevState = state;
