@@ -195,6 +195,9 @@ namespace UnityEngine
 				for (int i = 0; i < items.Length; i++) arr.SetValue(Convert(items[i].Trim(), et, objects, view, n), i);
 				return type.IsArray ? arr : Activator.CreateInstance(type, arr);
 			}
+			// a plain serialized class (e.g. an inspector Mission): built by its one-argument constructor from the value
+			var ctor = type.IsClass ? type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1) : null;
+			if (ctor != null) return ctor.Invoke(new[] { Convert(value, ctor.GetParameters()[0].ParameterType, objects, view, n) });
 			return System.Convert.ChangeType(value, type, inv);
 		}
 
