@@ -156,6 +156,7 @@ public class MenuTests
 		Assert.Equal (GameUI.ST_STORY0, GameUI.state);
 		Assert.Equal (louise, GameUI.mySkinID);
 		Assert.True (GameUI.GetInstance ().uiLetterBox.activeSelf);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
@@ -225,7 +226,7 @@ public class MenuTests
 		Assert.Equal (3, GameUI.mapID);
 		Player player = Character.player;
 		Assert.True (player.isHuman);
-		Assert.Contains (player, GameUI.playerList);
+		Assert.True (GameUI.playerList.Contains (player));
 		Assert.Equal (CameraBound.current.spawnBound.transform.position, player.transform.position);
 		Assert.True (player.transform.IsChildOf (MapManager.rootRoom.transform));
 		Scene.Run (60);
@@ -242,6 +243,7 @@ public class MenuTests
 		Assert.Equal (4, GameUI.missionCampaign.missionID);
 		Screen ().btnOKStageClear ();
 		Assert.Equal (GameUI.ST_DRAFT, GameUI.state);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
@@ -287,6 +289,7 @@ public class MenuTests
 		Scene.Run (1);
 		Assert.Equal (GameUI.ST_TITLE, GameUI.state);
 		Assert.False (room);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
@@ -401,6 +404,7 @@ public class MenuTests
 		Screen ().btnCancelPurchaseChar ();
 		Scene.Run (1);
 		Assert.False (UI ("popupexpired").activeSelf);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
