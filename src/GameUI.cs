@@ -252,10 +252,12 @@ public class GameUI : MonoBehaviour
 	{
 		if (!isTraining) {
 			mapID = currentMission.missionID;
+			teamOutfit [0] = GameSave.instance.myOutfitID;
 		}
 		spawnerBasic.specialID = 0;
 		spawnerBasic.spawnID = 0;
 		objBoss = null;
+		isPaused = false;
 		MapManager.rootRoom = (GameObject)Instantiate (Resources.Load ("room", typeof(GameObject)), Vector3.zero, Quaternion.identity);
 		spawnPlayer ();
 		if (GameSave.instance.charStatus [mySkinID] == 3) {
@@ -274,6 +276,7 @@ public class GameUI : MonoBehaviour
 		obj.transform.parent = MapManager.rootRoom.transform;
 		Player p = obj.GetComponent<Player> ();
 		p.isHuman = true;
+		setOutfit (obj, teamOutfit [0]);
 		Character.player = p;
 		playerList.Add (p);
 	}
