@@ -3,7 +3,10 @@ using UnityEngine;
 public class Common
 {
 	public static AudioSource music;
+	static AudioSource sound;
+	// one seeded generator, so every client draws the same numbers; RndReal is not seeded
 	static System.Random rnd = new System.Random (1234);
+	static System.Random rndReal = new System.Random ();
 
 	public static int FrameCount ()
 	{
@@ -32,7 +35,7 @@ public class Common
 
 	public static int RndReal (int max)
 	{
-		return new System.Random ().Next (max);
+		return rndReal.Next (max);
 	}
 
 	public static float getDist (float dx, float dz)
@@ -50,9 +53,21 @@ public class Common
 		return getDist3 (a - b);
 	}
 
+	// the floor (y = 0) or the highest top of a solid box below p
 	public static float getGroundHeight (Vector3 p)
 	{
-		return 0;
+		float height = 0;
+		BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider> ();
+		for (int i = 0; i < boxes.Length; i++) {
+			if (boxes [i].isTrigger || !boxes [i].enabled) {
+				continue;
+			}
+			Bounds b = boxes [i].bounds;
+			if (p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z && b.max.y <= p.y && b.max.y > height) {
+				height = b.max.y;
+			}
+		}
+		return height;
 	}
 
 	public static string getMyPlayerID ()
@@ -60,16 +75,53 @@ public class Common
 		return Character.player ? Character.player.objectID : null;
 	}
 
+	// angles in radians: moves angle toward target by at most rate, the short way round
 	public static float turnTo (float angle, float target, float rate)
 	{
-		return target;
+		float diff = (target - angle) % (Mathf.PI * 2);
+		if (diff > Mathf.PI) {
+			diff -= Mathf.PI * 2;
+		}
+		if (diff < -Mathf.PI) {
+			diff += Mathf.PI * 2;
+		}
+		if (Mathf.Abs (diff) <= rate) {
+			return target;
+		}
+		return angle + (diff > 0 ? rate : -rate);
 	}
 
 	public static void PlayForcedSound (string name)
 	{
+		if (!sound) {
+			sound = new GameObject ("sound").AddComponent<AudioSource> ();
+		}
+		sound.clip = Resources.Load (name, typeof(AudioClip)) as AudioClip;
+		sound.Play ();
 	}
 
 	public static void PlaySound (string name)
 	{
+		if (GameSave.instance.hasSound) {
+			PlayForcedSound (name);
+		}
+	}
+
+	// the music source is made once a scene (MapManager.Awake), so music.Stop () always has one
+	public static void initMusic ()
+	{
+		if (!music) {
+			music = new GameObject ("music").AddComponent<AudioSource> ();
+			music.loop = true;
+		}
+	}
+
+	public static void PlayMusic (string name)
+	{
+		initMusic ();
+		music.clip = Resources.Load (name, typeof(AudioClip)) as AudioClip;
+		if (GameSave.instance.hasMusic) {
+			music.Play ();
+		}
 	}
 }

@@ -13,4 +13,10 @@ public class MyCamera : MonoBehaviour
 	{
 		instance = this;
 	}
+
+	// eases toward the players' camera target, held at camOffset from it
+	void LateUpdate ()
+	{
+		transform.position = Vector3.Lerp (transform.position, MapManager.targetCamPos + MapManager.camOffset, 0.1f);
+	}
 }
