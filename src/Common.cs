@@ -106,22 +106,4 @@ public class Common
 			PlayForcedSound (name);
 		}
 	}
-
-	// the music source is made once a scene (MapManager.Awake), so music.Stop () always has one
-	public static void initMusic ()
-	{
-		if (!music) {
-			music = new GameObject ("music").AddComponent<AudioSource> ();
-			music.loop = true;
-		}
-	}
-
-	public static void PlayMusic (string name)
-	{
-		initMusic ();
-		music.clip = Resources.Load (name, typeof(AudioClip)) as AudioClip;
-		if (GameSave.instance.hasMusic) {
-			music.Play ();
-		}
-	}
 }

@@ -51,7 +51,9 @@ public class MapManager : MonoBehaviour
 		for (int i = 0; i < spawnList.Length; i++) {
 			spawnList [i] = load (spawnNames [i]);
 		}
-		Common.initMusic ();
+		// the music plays from here; UICanvases stops it
+		Common.music = gameObject.AddComponent<AudioSource> ();
+		Common.music.loop = true;
 	}
 
 	static GameObject load (string name)

@@ -201,6 +201,7 @@ public class WorldTests
 		GameObj ownShot = new GameObject ("shot").AddComponent<GameObj> ();
 		ownShot.teamID = 1;
 		GameObj fireball = new GameObject ("fireball").AddComponent<GameObj> ();
+		fireball.teamID = 0;
 		fireball.transform.position = new Vector3 (8, 0, 0);
 
 		Assert.Same (enemy, MapManager.getClosestEnemy (me));
