@@ -66,13 +66,15 @@ public class MapManager : MonoBehaviour
 		// the camera target is the middle of the players still standing
 		Vector3 sum = Vector3.zero;
 		int count = 0;
-		int playerTeam = 1;
+		int playerTeam = Character.player ? Character.player.teamID : 0;
 		for (int i = 0; i < GameUI.playerList.Count; i++) {
 			GameObj p = (GameObj)GameUI.playerList [i];
+			if (p) {
+				playerTeam = p.teamID;
+			}
 			if (isAlive (p)) {
 				sum += p.transform.position;
 				count++;
-				playerTeam = p.teamID;
 			}
 		}
 		scrollVel = Vector3.zero;

@@ -54,12 +54,15 @@ public class WorldTests
 		}
 		Player[] enemies = { Fighter ("trashjumper", 4, 0), Fighter ("trashshooter", 5, 0), Fighter ("trashvigilante", 6, 0) };
 
-		Scene.Run (60);
+		// two enemies fight, but the camera and the player are far: it holds
+		enemies [0].hp = 0;
+		Scene.Run (300);
 		Assert.InRange (MyCamera.getInstance ().transform.position.x, -0.1f, 0.1f);
-		Assert.Equal (3, MapManager.activeEnemyCount);
+		Assert.Equal (2, MapManager.activeEnemyCount);
 		Assert.True (wave);
 
-		// the camera follows the player into the wave's reach; three enemies still fight, so it holds
+		// the camera follows the player into the wave's reach; three enemies fight, so it holds
+		enemies [0].hp = 100;
 		MovePlayer (me, 16);
 		Scene.Run (300);
 		Assert.InRange (MyCamera.getInstance ().transform.position.x, 15.9f, 16.1f);
@@ -68,7 +71,8 @@ public class WorldTests
 		Assert.Same (wave.transform, held [0].transform.parent);
 		Assert.Equal (GameObj.AIIDLE, held [1].state);
 
-		enemies [0].hp = 0;
+		Assert.Equal (3, MapManager.activeEnemyCount);
+		enemies [1].hp = 0;
 		Scene.Run (60);
 		Assert.Equal (2, MapManager.activeEnemyCount);
 		Assert.True (wave);
