@@ -100,14 +100,14 @@ public class GameObj : MonoBehaviour
 	public int introState;
 	public int endFrame;
 	public int hurtFrame;
-	public int teamID;
-	public float fallDamage;
+	public int teamID = 1;	// fighters are team 1 (enemies) unless human (team 0) or set by their spawner
+	public float fallDamage;	// damage taken on landing from a throw (S_FLY)
 
 	public Vector3 pos;
 	public Vector3 vel;
 	public Vector3 velDamp = new Vector3 (1, 1, 1);
 	public Vector3 spawnPos;
-	public Vector3 hurtImpact;
+	public Vector3 hurtImpact = new Vector3 (0.1f, 0.2f, 0);	// knock-back taken when hit: x push, y lift
 
 	public float angle;
 	public float targetAngle;
@@ -116,7 +116,7 @@ public class GameObj : MonoBehaviour
 
 	public bool isBoss;
 	public bool isIdle;
-	public bool isInvFall;
+	public bool isInvFall;	// hits never knock it down
 
 	public string objectID;
 	public string grabberID;
@@ -128,13 +128,35 @@ public class GameObj : MonoBehaviour
 	public Wave wave;
 	public GameObject objSwoosh1;
 
+	public virtual void Start ()
+	{
+		// --- an object keeps the id its spawner gave it; others get their name and a number
+		if (string.IsNullOrEmpty (objectID) || (MapManager.objectMap [objectID] != null && MapManager.objectMap [objectID] != (object)this)) {
+			nextObjectID++;
+			objectID = name.Replace ("(Clone)", "") + "_" + nextObjectID;
+		}
+		MapManager.objectMap [objectID] = this;
+		spawnPos = pos = transform.position;
+	}
+
+	public virtual void OnDestroy ()
+	{
+		if (objectID != null && MapManager.objectMap [objectID] == (object)this) {
+			MapManager.objectMap.Remove (objectID);
+		}
+	}
+
 	public void setState (int s)
 	{
 		state = s;
 		stateFrame = 0;
 	}
 
+	// --- shares this object's state with the other players of the room
 	public void sendAction ()
 	{
+		if (GameUI.isMulti) {
+			PhotonNetwork.RaiseEvent (1, new object[] { objectID, state, pos, vel, angle, hp, teamID }, false, RaiseEventOptions.Default);
+		}
 	}
 }
