@@ -131,12 +131,12 @@ public class Character : GameObj
 		grav.y = -0.01f;
 		dirX = transform.eulerAngles.y >= 180 ? -1 : 1;
 		angle = transform.eulerAngles.y / 180 * Mathf.PI;
-		// --- the player's fighter is human (team 0); the others are AI, waiting idle until a player comes near
+		// --- the player's fighter is human, on the players' team 1; the others are AI, waiting idle until a player comes near
 		isAI = !isHuman && !isOtherPlayer;
 		if (isAI) {
 			defaultState = item.aiList [0];
 		} else {
-			teamID = 0;
+			teamID = 1;
 			defaultState = S_STAND;
 		}
 		if (isHuman && !player) {

@@ -48,8 +48,8 @@ public class GameObj : MonoBehaviour
 	public const int ST_TANK = 107;
 	public const int ST_SETWEAPON = 200;	// 200 .. 220: setWeapon(0 .. 20)
 
-	public const int AIIDLE = 999;
 	public const int AIWALK = 1000;
+	public const int AIIDLE = 1999;	// in the AI range too: doAI runs the idle wait from its first frame
 	public const int AIJUMP = 1001;
 	public const int AIJUMPFORWARD = 1002;
 	public const int AIDOUBLEJUMP = 1003;
@@ -100,7 +100,7 @@ public class GameObj : MonoBehaviour
 	public int introState;
 	public int endFrame;
 	public int hurtFrame;
-	public int teamID = 1;	// fighters are team 1 (enemies) unless human (team 0) or set by their spawner
+	public int teamID;	// 0 the enemies, 1 the players and their allies (Player.cs: team 1 AI never idles and keeps up)
 	public float fallDamage;	// damage taken on landing from a throw (S_FLY)
 
 	public Vector3 pos;

@@ -1,0 +1,294 @@
+using UnityEngine;
+using Xunit;
+
+// The fighter (Player on Character and GameObj), run by Player.FixedUpdate on the stand-in's frames.
+// The AI's targets come from MapManager.getClosestEnemy.
+public class FighterTests
+{
+	// --- the fight scene as the game has it: GameUI (joystick, UI frames), the camera, MapManager
+	static void Fight()
+	{
+		Scene.Reset();
+		MapManager.objectMap.Clear();
+		GameUI.playerList.Clear();
+		Character.player = null;
+		GameSave.instance = new GameSave();
+		GameUI.state = GameUI.ST_TITLE;
+		GameUI.stateFrame = 0;
+		GameUI.is1V1 = GameUI.isMulti = GameUI.isTouchControl = GameUI.isControllerControl = false;
+		GameUI.hasIdleWait = true;
+		GameUI.freezePlayerFrame = GameUI.freezeAIFrame = GameUI.blockAttackFrame = GameUI.mapID = 0;
+		GameUI.releaseChargeFrame = new int[] { -100, -100, -100, -100 };
+		Scene.Add<GameUI>("GameUI");
+		Scene.Add<MyCamera>("camera").transform.position = new Vector3(0, 15, -10);
+		Scene.Add<MapManager>("MapManager");
+	}
+
+	// --- a fighter as its view holds it: CharacterController, Animation, a mesh child, Player;
+	// the player's own fighter is human, in playerList and Player.player, as GameUI spawns it
+	static Player Fighter(float x, bool human, float yaw = 90)
+	{
+		GameObject go = new GameObject("charjimothy");
+		go.AddComponent<CharacterController>();
+		go.AddComponent<Animation>();
+		GameObject mesh = new GameObject("mesh");
+		mesh.AddComponent<MeshRenderer>();
+		mesh.transform.parent = go.transform;
+		go.transform.position = new Vector3(x, 0, 0);
+		go.transform.eulerAngles = new Vector3(0, yaw, 0);
+		Player p = go.AddComponent<Player>();
+		if (human)
+		{
+			p.isHuman = true;
+			Character.player = p;
+			GameUI.playerList.Add(p);
+		}
+		return p;
+	}
+
+	static void Press(KeyCode key, int frames = 1)
+	{
+		Input.SetKey(key, true);
+		Scene.Run(frames);
+		Input.SetKey(key, false);
+	}
+
+	static void Place(GameObj g, float x)
+	{
+		g.transform.position = g.pos = new Vector3(x, 0, 0);
+	}
+
+	static float Speed(Character c)
+	{
+		return c.GetComponent<Animation>()[c.animName].speed;
+	}
+
+	[Fact]
+	public void HumanFighterWalksWithTheArrowKeysAndStartsGestureComboAndSuper()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Scene.Run(30);
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Assert.InRange(p.pos.x, -2.6f, -1.5f);
+		Assert.Equal(-1, p.dirX);
+		Assert.Equal("walk", p.animName);
+
+		// Y before the super is charged: the gesture, and back
+		Press(p.keyBtnY);
+		Assert.Equal(GameObj.S_GESTURE, p.state);
+		Scene.Run(40);
+		Assert.Equal(GameObj.S_STAND, p.state);
+
+		// once charged: X the combo, Y the super, each back to standing
+		Scene.Run(600);
+		Press(p.keyBtnX, 2);
+		Assert.Equal(GameObj.S_COMBO, p.state);
+		Assert.True(p.chargeRatioX < 0.1f);
+		Scene.Run(45);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Press(p.keyBtnY, 2);
+		Assert.Equal(GameObj.S_SUPER, p.state);
+		Scene.Run(45);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void AiFighterWalksUpToTheHumanAndHitsIt()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player ai = Fighter(5, false, -90);
+		Scene.Run(1);
+		Assert.Equal(GameObj.AIIDLE, ai.state);
+		Assert.Equal(0, ai.teamID);
+		Assert.Equal(1, human.teamID);
+		ai.setState(GameObj.AIWALK);
+		Scene.Run(2);
+		Assert.Same(human, ai.targetObj);
+		Scene.Run(400);
+		Assert.True(human.hp < 100);
+		Assert.True(human.hurtFrame > 0);
+		Assert.InRange(ai.pos.x - human.pos.x, -3f, 3f);
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void MovesHitAndReturnToTheDefaultStateOrDie()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Player dummy = Fighter(1.2f, false, -90);
+		Scene.Run(2);
+		dummy.defaultState = GameObj.S_STAND;
+		dummy.setState(GameObj.S_STAND);
+		Scene.Run(2);
+
+		// ground attack: A hits the one in front (hurt), then both stand again
+		Press(p.keyBtnA);
+		Assert.Equal(GameObj.S_ATTACK, p.state);
+		Scene.Run(10);
+		Assert.Equal(90, dummy.hp);
+		Assert.Equal(GameObj.S_HURT, dummy.state);
+		Scene.Run(25);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Assert.Equal(GameObj.S_STAND, dummy.state);
+
+		// the third hit in a row knocks down; it gets up later
+		for (int i = 0; i < 2; i++)
+		{
+			Place(dummy, 1.2f);
+			Press(p.keyBtnA);
+			Scene.Run(30);
+		}
+		Assert.Equal(70, dummy.hp);
+		Assert.Equal(GameObj.S_FALL, dummy.state);
+		Scene.Run(80);
+		Assert.Equal(GameObj.S_STAND, dummy.state);
+		Assert.True(dummy.wakeFrame > 0);
+
+		// jump: up, then lands back in the default state
+		Press(p.keyBtnB);
+		Scene.Run(10);
+		Assert.Equal(GameObj.S_JUMP, p.state);
+		Assert.True(p.pos.y > 1f);
+		Scene.Run(40);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Assert.InRange(p.pos.y, -0.01f, 0.01f);
+
+		// die: hp 0, then the AI fighter leaves the fight
+		dummy.hp = 5;
+		Place(dummy, 1.2f);
+		Scene.Run(20);
+		Press(p.keyBtnA);
+		Scene.Run(10);
+		Assert.Equal(0, dummy.hp);
+		Assert.Equal(GameObj.S_DIE, dummy.state);
+		string id = dummy.objectID;
+		Assert.True(MapManager.objectMap.ContainsKey(id));
+		Scene.Run(100);
+		Assert.False(dummy);
+		Assert.False(MapManager.objectMap.ContainsKey(id));
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void BlockAndInvulnerableFramesStopTheHit()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Player dummy = Fighter(1.2f, false, -90);
+		Scene.Run(2);
+		dummy.defaultState = GameObj.S_STAND;
+		dummy.setState(GameObj.S_BLOCK);
+		Press(p.keyBtnA);
+		Scene.Run(10);
+		Assert.Equal(100, dummy.hp);
+		Assert.Equal(GameObj.S_BLOCK, dummy.state);
+		Assert.Equal(GameObj.S_REBOUND, p.state);
+		Scene.Run(40);
+		dummy.invFrame = Common.FrameCount() + 100;
+		Press(p.keyBtnA);
+		Scene.Run(10);
+		Assert.Equal(100, dummy.hp);
+	}
+
+	[Fact]
+	public void IdleFighterWaitsHiddenUntilAPlayerIsNearThenEnters()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player near = Fighter(3, false, -90);
+		Player far = Fighter(-60, false);
+		Scene.Run(3);
+		Assert.Equal(GameObj.AIIDLE, near.state);
+		Assert.True(near.isIdle);
+		Assert.False(near.render[0].enabled);
+		Assert.True(near.invFrame > Common.FrameCount());
+		Assert.Equal("idle", near.animName);
+		Assert.InRange(near.transform.eulerAngles.y, 224f, 226f);
+		Scene.Run(80);
+		Assert.Equal(GameObj.AIWALK, near.defaultState);
+		Assert.NotEqual(GameObj.AIIDLE, near.state);
+		Assert.False(near.isIdle);
+		Assert.True(near.render[0].enabled);
+		Assert.Equal(GameObj.AIIDLE, far.state);
+		Assert.False(far.render[0].enabled);
+		// the idle yaw tracks the side the main player is on
+		Assert.InRange(far.transform.eulerAngles.y, 134f, 136f);
+	}
+
+	[Fact]
+	public void AiRetargetsTheClosestEnemyEveryThirtyFrames()
+	{
+		Fight();
+		Player a = Fighter(5, true);
+		Player b = Fighter(-9, true);
+		Player ai = Fighter(0, false);
+		Scene.Run(1);
+		ai.setState(GameObj.AIWALK);
+		Scene.Run(1);
+		Assert.Same(a, ai.targetObj);
+		Place(b, 3.5f);
+		Scene.Run(29);
+		Assert.Equal(30, ai.stateFrame);
+		Assert.Same(a, ai.targetObj);
+		Scene.Run(1);
+		Assert.Same(b, ai.targetObj);
+		Assert.Equal(b.objectID, ai.targetID);
+	}
+
+	[Fact]
+	public void GameOverFreezesTheAiStatesButNotTheMoves()
+	{
+		Fight();
+		Fighter(0, true);
+		Player ai = Fighter(4, false, -90);
+		Player jumper = Fighter(-4, false);
+		Scene.Run(1);
+		ai.setState(GameObj.AIWALK);
+		Scene.Run(20);
+		GameUI.state = GameUI.ST_GAMEOVER;
+		ai.setState(GameObj.AI_RAVEN + 1);
+		jumper.setState(GameObj.S_JUMP);
+		Scene.Run(1);
+		Vector3 at = ai.transform.position;
+		Scene.Run(45);
+		Assert.Equal(at, ai.transform.position);
+		Assert.Equal(Vector3.zero, ai.vel);
+		Assert.Equal(0, Speed(ai));
+		Assert.Equal(GameObj.AI_RAVEN + 1, ai.state);
+		// an S_ state runs its handler: the jump lands and ends in the default state
+		Assert.Equal(GameObj.AIWALK, jumper.state);
+		GameUI.state = GameUI.ST_TITLE;
+	}
+
+	[Fact]
+	public void ScreenMarginsHoldHumansAndAiFightersMovingOut()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player ai = Fighter(0, false, -90);
+		Player ai1V1 = Fighter(0, false, -90);
+		Scene.Run(2);
+		ai.defaultState = ai1V1.defaultState = GameObj.S_STAND;
+		Place(human, 10);
+		Place(ai, -7);
+		ai.dirX = ai1V1.dirX = -1;
+		ai.setState(GameObj.S_CHARGE);
+		Scene.Run(2);
+		float camX = MyCamera.getInstance().transform.position.x;
+		Assert.InRange(human.pos.x, camX + 6f, camX + 7f);
+		Assert.InRange(ai.pos.x, camX - 7f, camX - 6f);
+		// 1V1: the AI is not held
+		GameUI.is1V1 = true;
+		Place(ai1V1, -7);
+		ai1V1.setState(GameObj.S_CHARGE);
+		Scene.Run(10);
+		Assert.True(ai1V1.pos.x < MyCamera.getInstance().transform.position.x - 8f);
+		GameUI.is1V1 = false;
+	}
+}
