@@ -103,7 +103,6 @@ public class Character : GameObj
 	int areaHitID;
 	ArrayList areaHitList = new ArrayList ();
 
-
 	void Awake ()
 	{
 		item = new Item (name.Replace ("(Clone)", ""));
@@ -178,7 +177,7 @@ public class Character : GameObj
 
 	void OnTriggerExit (Collider other)
 	{
-		if (other.gameObject == objLadder && state != S_CLIMB) {
+		if (other.gameObject == objLadder) {
 			objLadder = null;
 		}
 	}
@@ -221,11 +220,14 @@ public class Character : GameObj
 	// --- faces left or right: an AI along its bearing, a human along dirX
 	public void snapAngle ()
 	{
-		if (isAI) {
-			dirX = Mathf.Sin (angle) < 0 ? -1 : 1;
-		}
-		angle = dirX * Mathf.PI * 0.5f;
-		transform.eulerAngles = new Vector3 (0, dirX * 90, 0);
+		face (isAI ? (Mathf.Sin (angle) < 0 ? -1 : 1) : dirX);
+	}
+
+	void face (int dir)
+	{
+		dirX = dir;
+		angle = dir * Mathf.PI * 0.5f;
+		transform.eulerAngles = new Vector3 (0, dir * 90, 0);
 	}
 
 	public void updateFlash ()
@@ -348,9 +350,7 @@ public class Character : GameObj
 		vel.x = dx / d * speed;
 		vel.z = dz / d * speed;
 		if (Mathf.Abs (dx) > 0.01f) {
-			dirX = dx > 0 ? 1 : -1;
-			angle = dirX * Mathf.PI * 0.5f;
-			transform.eulerAngles = new Vector3 (0, dirX * 90, 0);
+			face (dx > 0 ? 1 : -1);
 		}
 		return false;
 	}
@@ -435,8 +435,7 @@ public class Character : GameObj
 			bool blockNow = c.isBlockReady && c.isAI && c.state >= AIWALK && c.grounded () && Common.Rnd (100, c) < 30;
 			if ((c.state == S_BLOCK && c.dirX == -push) || blockNow) {
 				c.isBlockReady = false;
-				c.dirX = -push;
-				c.snapAngle ();
+				c.face (-push);
 				c.setState (S_BLOCK);
 				c.shakeFrame = 4;
 				c.sendAction ();
@@ -460,8 +459,7 @@ public class Character : GameObj
 			return true;
 		}
 		c.fallPoint--;
-		c.dirX = -push;
-		c.transform.eulerAngles = new Vector3 (0, c.dirX * 90, 0);
+		c.face (-push);
 		c.grav.y = -0.01f;
 		if (c.hp <= 0) {
 			c.hp = 0;
@@ -527,8 +525,7 @@ public class Character : GameObj
 			return false;
 		}
 		if (targetObj.pos.y > pos.y + 2f && Mathf.Abs (targetObj.pos.x - pos.x) < 5f && Common.Rnd (100, this) < 10) {
-			dirX = targetObj.pos.x > pos.x ? 1 : -1;
-			snapAngle ();
+			face (targetObj.pos.x > pos.x ? 1 : -1);
 			setState (AIJUMP);
 			vel.x = dirX * defaultWalkSpeed * 1.2f * GameUI.aiJumpSpeedRatio;
 			sendAction ();
@@ -1287,8 +1284,7 @@ public class Character : GameObj
 			return;
 		}
 		if (Mathf.Abs (targetObj.pos.x - pos.x) < 1.2f && Mathf.Abs (targetObj.pos.z - pos.z) < 0.6f) {
-			dirX = targetObj.pos.x > pos.x ? 1 : -1;
-			snapAngle ();
+			face (targetObj.pos.x > pos.x ? 1 : -1);
 			setState (ST_DOGATTACK);
 			sendAction ();
 			return;

@@ -24,19 +24,13 @@ public class FighterTests
 		Scene.Add<MapManager>("MapManager");
 	}
 
-	// --- a fighter as its view holds it: CharacterController, Animation, a mesh child, Player;
-	// the player's own fighter is human, in playerList and Player.player, as GameUI spawns it
+	// --- a fighter from its character view, as the spawners make it; the player's own fighter is
+	// human, in playerList and Player.player, as GameUI spawns it
 	static Player Fighter(float x, bool human, float yaw = 90)
 	{
-		GameObject go = new GameObject("charjimothy");
-		go.AddComponent<CharacterController>();
-		go.AddComponent<Animation>();
-		GameObject mesh = new GameObject("mesh");
-		mesh.AddComponent<MeshRenderer>();
-		mesh.transform.parent = go.transform;
-		go.transform.position = new Vector3(x, 0, 0);
-		go.transform.eulerAngles = new Vector3(0, yaw, 0);
-		Player p = go.AddComponent<Player>();
+		Player p = Scene.View("charjimothy").GetComponent<Player>();
+		p.transform.position = new Vector3(x, 0, 0);
+		p.transform.eulerAngles = new Vector3(0, yaw, 0);
 		if (human)
 		{
 			p.isHuman = true;
@@ -109,10 +103,11 @@ public class FighterTests
 		ai.setState(GameObj.AIWALK);
 		Scene.Run(2);
 		Assert.Same(human, ai.targetObj);
-		Scene.Run(400);
+		for (int i = 0; i < 400 && human.hp == 100; i++)
+			Scene.Run(1);
 		Assert.True(human.hp < 100);
-		Assert.True(human.hurtFrame > 0);
-		Assert.InRange(ai.pos.x - human.pos.x, -3f, 3f);
+		Assert.Equal(Common.FrameCount(), human.hurtFrame);
+		Assert.InRange(ai.pos.x - human.pos.x, 0.5f, 2f);
 		Assert.Empty(PlayerLoop.errors);
 	}
 
@@ -272,23 +267,27 @@ public class FighterTests
 		Fight();
 		Player human = Fighter(0, true);
 		Player ai = Fighter(0, false, -90);
-		Player ai1V1 = Fighter(0, false, -90);
 		Scene.Run(2);
-		ai.defaultState = ai1V1.defaultState = GameObj.S_STAND;
-		Place(human, 10);
-		Place(ai, -7);
-		ai.dirX = ai1V1.dirX = -1;
+		Transform cam = MyCamera.getInstance().transform;
+		float camX = cam.position.x;
+		Place(human, camX + 10);
+		Scene.Run(1);
+		Assert.Equal(camX + 6.5f, human.pos.x, 3);
+
+		// an AI is held only while it moves out, and not in 1V1
+		ai.defaultState = GameObj.S_STAND;
+		ai.dirX = -1;
 		ai.setState(GameObj.S_CHARGE);
-		Scene.Run(2);
-		float camX = MyCamera.getInstance().transform.position.x;
-		Assert.InRange(human.pos.x, camX + 6f, camX + 7f);
-		Assert.InRange(ai.pos.x, camX - 7f, camX - 6f);
-		// 1V1: the AI is not held
+		Scene.Run(1);
+		camX = cam.position.x;
+		Place(ai, camX - 9);
+		Scene.Run(1);
+		Assert.Equal(camX - 6.5f, ai.pos.x, 3);
 		GameUI.is1V1 = true;
-		Place(ai1V1, -7);
-		ai1V1.setState(GameObj.S_CHARGE);
-		Scene.Run(10);
-		Assert.True(ai1V1.pos.x < MyCamera.getInstance().transform.position.x - 8f);
+		camX = cam.position.x;
+		Place(ai, camX - 9);
+		Scene.Run(1);
+		Assert.True(ai.pos.x < camX - 9);
 		GameUI.is1V1 = false;
 	}
 }
