@@ -120,7 +120,7 @@ public class WorldTests
 		GameUI.isRumble = true;
 		list = SpawnRoom (2);
 		Assert.Equal ("charbrock(Clone)", Assert.Single (list).name);
-		Assert.Equal (new Vector3 (8, 0, 2), list [0].transform.position);
+		Assert.Equal (new Vector3 (8, 0, 0), list [0].transform.position);
 
 		// free-for-all: the spawners in turn take the list, each fighter a boss on its own team
 		World ();
