@@ -498,12 +498,16 @@ public class GameUI : MonoBehaviour
 		return true;
 	}
 
+	// the character just bought or tried is equipped (as a click on it does) and shown
 	static void equipChar ()
 	{
 		saveRecord ();
 		closePopup ();
-		if (!GameSave.instance.equipListChar.Contains (myItem.name)) {
-			objUI.GetComponent<UICanvases> ().btnChar (myItem.name.Substring (4));
+		UICanvases screen = objUI.GetComponent<UICanvases> ();
+		if (GameSave.instance.equipListChar.Contains (myItem.name)) {
+			screen.updateCharDisplay (myItem.name);
+		} else {
+			screen.btnChar (myItem.name.Substring (4));
 		}
 	}
 
