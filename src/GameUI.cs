@@ -511,7 +511,7 @@ public class GameUI : MonoBehaviour
 		}
 	}
 
-	public static int getCharCost (Item item)
+	static int getCharCost (Item item)
 	{
 		if (item.starCount >= 3) {
 			return 100 + item.starCount * 100;
