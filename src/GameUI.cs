@@ -401,7 +401,7 @@ public class GameUI : MonoBehaviour
 			removeOverlay ();
 			showLoading ();
 			msgBoxStatus = "confirmPurchaseWait";
-			Purchaser.GetInstance ().BuyProductID ("bootclub" + myItem.name.Substring (4));
+			Purchaser.GetInstance ().BuyProductID (Purchaser.kProductIDChar [charID]);
 			break;
 		case "confirmPurchaseWait":
 			if (save.charStatus [charID] == 2) {
