@@ -20,8 +20,10 @@ public class GameSave
 	public int playCount;
 	public int qualityLevel;
 	public int mapRndID;
+	public int continueCount;
 
 	public bool hasSound = true;
 	public bool hasMusic = true;
 	public bool beatCampaign;
+	public bool hasPremiumPack;
 }

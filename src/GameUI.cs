@@ -157,11 +157,73 @@ public class GameUI : MonoBehaviour
 
 	// --- store: granting what is bought
 
-	public static void showLoading () {}
-	public static void hideLoading () {}
-	public void showPopupMessage (string msg) {}
-	public void buyPlayer (string charName) {}
-	public void buyContinue (int count) {}
-	public void unlockPremiumPack () {}
-	public void unlockAllChars () {}
+	static GameObject objLoading;
+	static GameObject objPopupMessage;
+
+	public static void showLoading ()
+	{
+		if (!objLoading) {
+			objLoading = (GameObject)Instantiate (Resources.Load ("uiLoading", typeof(GameObject)), Vector3.zero, Quaternion.identity);
+		}
+	}
+
+	public static void hideLoading ()
+	{
+		if (objLoading) {
+			Destroy (objLoading);
+		}
+		objLoading = null;
+	}
+
+	// the message popup under the UI, in place of the last one; a failed purchase shows its failed label
+	public void showPopupMessage (string msg)
+	{
+		if (objPopupMessage) {
+			Destroy (objPopupMessage);
+		}
+		objPopupMessage = (GameObject)Instantiate (Resources.Load ("uimessage", typeof(GameObject)), Vector3.zero, Quaternion.identity);
+		if (objUI) {
+			objPopupMessage.transform.parent = objUI.transform;
+		}
+		uimessage popup = objPopupMessage.GetComponent<uimessage> ();
+		if (msg == "PurchaseFailed" || msg == I2.Loc.ScriptLocalization.Get ("PurchaseFailed")) {
+			popup.setTextFailed (msg);
+		} else {
+			popup.setMessage (msg);
+		}
+	}
+
+	// the bought character is owned and equipped first
+	public void buyPlayer (string charName)
+	{
+		GameSave.instance.charStatus [getCharID (charName)] = 2;
+		if (!GameSave.instance.equipListChar.Contains (charName)) {
+			GameSave.instance.equipListChar.Insert (0, charName);
+		}
+		saveRecord ();
+	}
+
+	public void buyContinue (int count)
+	{
+		GameSave.instance.continueCount += count;
+		saveRecord ();
+	}
+
+	// the premium pack gives 10000 coins, once (a restore or a second code gives nothing more)
+	public void unlockPremiumPack ()
+	{
+		if (!GameSave.instance.hasPremiumPack) {
+			GameSave.instance.hasPremiumPack = true;
+			GameSave.instance.myCoin += 10000;
+		}
+		saveRecord ();
+	}
+
+	public void unlockAllChars ()
+	{
+		for (int i = 0; i < GameSave.instance.charStatus.Length; i++) {
+			GameSave.instance.charStatus [i] = 2;
+		}
+		saveRecord ();
+	}
 }

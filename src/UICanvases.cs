@@ -133,14 +133,14 @@ public class UICanvases : MonoBehaviour
 	public void btnPremium() {
 		GameUI.hasPurchased = true;
 		GameUI.CustomLog ("buyPremium");
-		Purchaser.GetInstance().BuyProductID("zenrefenpremiumpack");
+		Purchaser.GetInstance().BuyProductID("bootclubpremiumpack");
 		Debug.Log ("购买高级升级礼包");
 	}
 	public void btnAllChars() {
 		GameUI.hasPurchased = true;
 		GameUI.CustomLog ("btnAllChars");
 		print ("btnAllChars");
-		Purchaser.GetInstance().BuyProductID("zenrefenallchars");
+		Purchaser.GetInstance().BuyProductID("bootcluballchars");
 		Debug.Log ("购买所有角色。。。。。。。。。。。。");
 	}
 
