@@ -22,8 +22,8 @@ public class GameSave
 	public int mapRndID;
 	public int continueCount;
 
+	public bool hasPremiumPack;
 	public bool hasSound = true;
 	public bool hasMusic = true;
 	public bool beatCampaign;
-	public bool hasPremiumPack;
 }
