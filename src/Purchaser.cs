@@ -130,7 +130,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 		for(int i=0;i<charTotal;i++){
 			if (string.Equals(proId, kProductIDChar[i], StringComparison.Ordinal))
 			{
-				string charName = "char" + proId.Substring(8);
+				string charName = MapManager.GetInstance().charList[i].name;
 				Debug.Log("grant char name: " + charName);
 				GameUI.GetInstance().buyPlayer(charName);
 		    }                        
@@ -273,7 +273,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 			{
 				Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
 				
-				string charName = "char" + args.purchasedProduct.definition.id.Substring(8);
+				string charName = MapManager.GetInstance().charList[i].name;
 				Debug.Log("grant char name: " + charName);
 				GameUI.GetInstance().buyPlayer(charName);
 				

@@ -125,6 +125,11 @@ public class StoreTests
 		Assert.Equal (20, GameSave.instance.continueCount);
 		Assert.Equal ("continue?", GameUI.msgBoxStatus);
 
+		// a character sold under a renamed product ID is the roster's character at that place
+		purchaser.ProcessPurchase (Args ("bootclublouise2", null));
+		Assert.Equal (2, GameSave.instance.charStatus [1]);
+		Assert.Equal (MapManager.GetInstance ().charList [1].name, GameSave.instance.equipListChar [0]);
+
 		int owned = OwnedCount ();
 		purchaser.ProcessPurchase (Args ("bootclubunknown", null));
 		Assert.Equal (20, GameSave.instance.continueCount);
