@@ -224,6 +224,7 @@ public class StoreTests
 		Assert.False (overlay.activeSelf);
 		Assert.Equal (GameUI.ST_SELECT, GameUI.state);
 		Assert.True (GameUI.stateFrame <= 1);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
