@@ -19,6 +19,7 @@ static class Program
 		cam.AddComponent<MyCamera>();
 		new GameObject("GameUI").AddComponent<GameUI>();
 		new GameObject("Purchaser").AddComponent<Purchaser>();
+		UnityEngine.Object.Instantiate(Resources.Load("uiUserInfo", typeof(GameObject)));
 
 		Run(10);
 		Show("title");
