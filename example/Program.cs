@@ -34,18 +34,22 @@ static class Program
 		Show("fight starts");
 
 		// the player walks right into the room and fights: A attacks, now and then B jumps
-		for (int frame = 0; frame < 3000 && GameUI.state == GameUI.ST_READY; frame++)
+		for (int frame = 0; frame < 6000 && GameUI.state == GameUI.ST_READY; frame++)
 		{
 			GameObj enemy = Character.player ? MapManager.getClosestEnemy(Character.player) : null;
-			bool near = enemy && Mathf.Abs(enemy.pos.x - Character.player.pos.x) < 1.5f;
-			Input.SetKey(KeyCode.RightArrow, !near && frame % 300 < 200);
-			Input.SetKey(KeyCode.J, near && frame % 16 < 2);
+			float gap = enemy ? enemy.pos.x - Character.player.pos.x : 99;
+			bool near = Mathf.Abs(gap) < 2.5f;
+			Input.SetKey(KeyCode.RightArrow, near ? gap > 0 && frame % 16 == 0 : frame % 300 < 200);
+			Input.SetKey(KeyCode.LeftArrow, near && gap < 0 && frame % 16 == 0);
+			Input.SetKey(KeyCode.J, near && frame % 16 == 4);
 			Input.SetKey(KeyCode.K, frame % 300 == 250);
 			PlayerLoop.Frame();
-			if (frame % 250 == 0)
+			if (frame % 500 == 0)
 				Show("fight, frame " + frame);
 		}
 		Input.SetKey(KeyCode.RightArrow, false);
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Input.SetKey(KeyCode.J, false);
 		Run(60);
 		Show("end");
 		Console.WriteLine("message box: " + GameUI.msgBoxStatus);
