@@ -26,6 +26,7 @@ public class UICanvases : MonoBehaviour
 
 	void Start()
 	{
+		if (this.name.StartsWith ("uiMulti")) StartCoroutine (LoadWWW ());
 		if (this.name.StartsWith("uiCharSelect") ) {
 			if (GameSave.instance.equipListChar.Count <= 0) {
 				GameSave.instance.equipListChar.Add ("charjimothy");
