@@ -31,14 +31,12 @@ public class PhotonMenu : MonoBehaviour
 			return;
 		}
 		GameUI.isMulti = true;
-		Destroy (GameUI.objUI);
 		GameUI.setState (GameUI.ST_READY);
 	}
 
 	public void back ()
 	{
 		Disconnect ();
-		Destroy (GameUI.objUI);
 		GameUI.setState (GameUI.ST_LEAVEGAMEMULTI);
 	}
 

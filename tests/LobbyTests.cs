@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -5,26 +7,49 @@ using Xunit;
 
 public class LobbyTests
 {
-	// the lobby screen as GameUI shows it for ST_LOBBY; its Start loads the word lists
-	static UICanvases Lobby ()
+	// the scene Unity would load, on a fresh save folder, with the recording overlay; the title is up after one frame
+	static void StartGame ()
 	{
-		GameUI.setState (GameUI.ST_LOBBY);
-		if (!GameUI.objUI)
-			GameUI.objUI = Scene.View ("uiMulti");
-		Scene.Run (3);
+		Scene.Reset ();
+		Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "lobbytests-" + Guid.NewGuid ().ToString ("N"));
+		PhotonNetwork.Disconnect ();
+		Everyplay.StopRecording ();
+		GameUI.isMulti = false;
+		GameUI.isTraining = false;
+		GameUI.isPaused = false;
+		GameUI.mapID = 0;
+		GameUI.playerList.Clear ();
+		MapManager.rootRoom = null;
+		MapManager.objectMap.Clear ();
+		CameraBound.current = null;
+		Scene.Add<MapManager> ("map");
+		Scene.Add<MyCamera> ("camera");
+		Scene.Add<GameUI> ("gameui");
+		Scene.View ("faceCam");
+		Scene.Run (1);
+	}
+
+	static UICanvases Screen ()
+	{
 		return GameUI.objUI.GetComponent<UICanvases> ();
+	}
+
+	// title, multi, the fighter chosen: the lobby, its word lists loaded
+	static UICanvases EnterLobby ()
+	{
+		StartGame ();
+		Screen ().btnMulti ();
+		Scene.Run (1);
+		Screen ().btnSelect ();
+		Assert.Equal (GameUI.ST_LOBBY, GameUI.state);
+		Scene.Run (3);
+		return Screen ();
 	}
 
 	[Fact]
 	public void RegionConnectAndNewGameReachARoomAndTheFight ()
 	{
-		Scene.Reset ();
-		PhotonNetwork.Disconnect ();
-		Scene.Add<GameUI> ("GameUI");
-		GameUI.isMulti = true;
-		UICanvases lobby = Lobby ();
-		GameObject lobbyObj = lobby.gameObject;
-
+		UICanvases lobby = EnterLobby ();
 		lobby.btnPhotonNewGame ();
 		Assert.False (PhotonNetwork.inRoom);
 		Assert.Equal (GameUI.ST_LOBBY, GameUI.state);
@@ -35,26 +60,25 @@ public class LobbyTests
 		Assert.Equal (CloudRegionCode.asia, PhotonNetwork.region);
 		lobby.btnPhotonNewGame ();
 		Assert.True (PhotonNetwork.isMasterClient);
-		Assert.True (GameUI.isMulti);
 		Assert.Equal (GameUI.ST_READY, GameUI.state);
+		Assert.True (MapManager.rootRoom);
 		Scene.Run (1);
-		Assert.False (lobbyObj);
+		Assert.False (lobby);
 
-		// quitting the fight leaves through the lobby's PhotonMenu, its screen gone
-		Scene.Add<UICanvases> ("uiPauseMenu").btnBackMulti ();
+		// quitting the fight leaves the room through the lobby's PhotonMenu, its screen gone
+		Screen ().btnQuit ();
+		Scene.Run (1);
 		Assert.False (PhotonNetwork.connected);
 		Assert.False (PhotonNetwork.inRoom);
-		Assert.Equal (GameUI.ST_LEAVEGAMEMULTI, GameUI.state);
+		Assert.False (GameUI.isMulti);
+		Assert.Equal (GameUI.ST_TITLE, GameUI.state);
+		Assert.Empty (PlayerLoop.errors);
 	}
 
 	[Fact]
-	public void LobbyBackLeavesTheServerAndTheScreen ()
+	public void LobbyBackLeavesTheServerForTheTitle ()
 	{
-		Scene.Reset ();
-		PhotonNetwork.Disconnect ();
-		Scene.Add<GameUI> ("GameUI");
-		GameUI.isMulti = true;
-		UICanvases lobby = Lobby ();
+		UICanvases lobby = EnterLobby ();
 		lobby.btnPhotonJP ();
 		Assert.Equal (CloudRegionCode.jp, PhotonNetwork.region);
 		lobby.btnPhotonUK ();
@@ -63,17 +87,16 @@ public class LobbyTests
 		Scene.Run (1);
 		Assert.False (PhotonNetwork.connected);
 		Assert.False (lobby);
-		Assert.Equal (GameUI.ST_LEAVEGAMEMULTI, GameUI.state);
+		Assert.False (GameUI.isMulti);
+		Assert.Equal (GameUI.ST_TITLE, GameUI.state);
 	}
 
 	[Fact]
 	public void RenameCompleteRefusesAListedWordAndTakesAClean ()
 	{
-		Scene.Reset ();
-		Scene.Add<GameUI> ("GameUI");
 		PhotonNetwork.playerName = "Hero";
 		UserInfo.m_userName = "Hero";
-		UICanvases lobby = Lobby ();
+		UICanvases lobby = EnterLobby ();
 		InputField field = GameUI.objUI.transform.Find ("uiLobby/inputField").GetComponent<InputField> ();
 		GameObject tip = GameUI.objUI.transform.Find ("uiLobby/minGanTip").gameObject;
 
@@ -100,67 +123,45 @@ public class LobbyTests
 		Assert.Empty (PlayerLoop.errors);
 	}
 
-	// the options screen's recording buttons, where UICanvases looks them up
-	static UICanvases OptionsButtons ()
-	{
-		UICanvases opts = Scene.Add<UICanvases> ("uiOptions");
-		foreach (string path in new[] { "BtnEveryPlayRecord/btnEveryPlayAuto", "BtnEveryPlayRecord/btnEveryPlayoff", "BtnEveryPlayRecord/btnEveryPlayon", "BtnReplayKit/btnOn", "BtnReplayKit/btnOff" }) {
-			string[] parts = path.Split ('/');
-			Transform group = opts.transform.Find (parts[0]);
-			if (group == null) {
-				group = new GameObject (parts[0]).transform;
-				group.SetParent (opts.transform);
-			}
-			GameObject btn = new GameObject (parts[1]);
-			btn.AddComponent<Image> ();
-			btn.transform.SetParent (group);
-		}
-		return opts;
-	}
-
 	static int RecordingSetting ()
 	{
 		return ZPlayerPrefs.GetInt ("EVERYPLAY", -1, true);
 	}
 
 	[Fact]
-	public void RecordingOnOffAndAutoThroughTheOptionsButtons ()
+	public void RecordingOnOffAndAutoThroughTheOptionsAndAFight ()
 	{
-		Scene.Reset ();
-		Everyplay.StopRecording ();
-		ZPlayerPrefs.SetInt ("EVERYPLAY", 0);
-		Scene.Add<GameUI> ("GameUI");
-		GameUI.state = GameUI.ST_OPTIONS;
-		GameObject overlay = Scene.View ("faceCam").transform.Find ("overlay").gameObject;
-		UICanvases opts = OptionsButtons ();
-		Scene.Run (1);
+		StartGame ();
+		GameObject overlay = uiEveryPlay.GetInstance ().faceCam;
 		Assert.False (overlay.activeSelf);
-
-		opts.btnEveryPlayOn ();
+		Screen ().btnOptions ();
+		UICanvases options = Screen ();
+		options.btnEveryPlayOn ();
 		Assert.Equal (1, RecordingSetting ());
 		Assert.True (overlay.activeSelf);
 		Assert.True (Everyplay.FaceCamIsSessionRunning ());
-		Assert.False (Everyplay.IsRecording ());
-		GameUI.state = GameUI.ST_READY;
-		Scene.Run (1);
-		Assert.True (Everyplay.IsRecording ());
-
-		opts.btnEveryPlayOff ();
+		options.btnEveryPlayOff ();
 		Assert.Equal (0, RecordingSetting ());
 		Assert.False (overlay.activeSelf);
 		Assert.False (Everyplay.FaceCamIsSessionRunning ());
-		Assert.False (Everyplay.IsRecording ());
-
-		opts.btnEveryPlayAuto ();
+		options.btnEveryPlayAuto ();
 		Assert.Equal (2, RecordingSetting ());
 		Assert.False (overlay.activeSelf);
+		Assert.False (Everyplay.IsRecording ());
+
+		// the fight is recorded while it runs
+		options.btnBackOptions ();
+		Screen ().btnTraining ();
+		Scene.Run (1);
+		Screen ().btnSelect ();
+		Scene.Run (1);
 		Assert.True (Everyplay.IsRecording ());
-		GameUI.state = GameUI.ST_RESULT;
+		Screen ().btnQuit ();
 		Scene.Run (1);
 		Assert.False (Everyplay.IsRecording ());
-		opts.btnPlayLastEveryplayRecording ();
+		Screen ().btnPlayLastEveryplayRecording ();
 		Assert.Equal ("PlayLastRecording", Everyplay.LastAction);
-		opts.btnShareEveryPlay ();
+		Screen ().btnShareEveryPlay ();
 		Assert.Equal ("ShowSharingModal", Everyplay.LastAction);
 		Assert.Empty (PlayerLoop.errors);
 	}
@@ -219,7 +220,6 @@ public class LobbyTests
 	{
 		Scene.Reset ();
 		Everyplay.StopRecording ();
-		Scene.Add<GameUI> ("GameUI");
 		GameUI.state = GameUI.ST_READY;
 		dragCamera cam = FaceCam ();
 		Assert.True (Everyplay.IsRecording ());
