@@ -48,8 +48,8 @@ public class GameObj : MonoBehaviour
 	public const int ST_TANK = 107;
 	public const int ST_SETWEAPON = 200;	// 200 .. 220: setWeapon(0 .. 20)
 
-	public const int AIIDLE = 999;
 	public const int AIWALK = 1000;
+	public const int AIIDLE = 1999;	// in the AI range too: doAI runs the idle wait from its first frame
 	public const int AIJUMP = 1001;
 	public const int AIJUMPFORWARD = 1002;
 	public const int AIDOUBLEJUMP = 1003;
@@ -100,14 +100,14 @@ public class GameObj : MonoBehaviour
 	public int introState;
 	public int endFrame;
 	public int hurtFrame;
-	public int teamID;
-	public float fallDamage;
+	public int teamID;	// 0 the enemies, 1 the players and their allies (Player.cs: team 1 AI never idles and keeps up)
+	public float fallDamage;	// damage taken on landing from a throw (S_FLY)
 
 	public Vector3 pos;
 	public Vector3 vel;
 	public Vector3 velDamp = new Vector3 (1, 1, 1);
 	public Vector3 spawnPos;
-	public Vector3 hurtImpact;
+	public Vector3 hurtImpact = new Vector3 (0.1f, 0.2f, 0);	// knock-back taken when hit: x push, y lift
 
 	public float angle;
 	public float targetAngle;
@@ -116,7 +116,7 @@ public class GameObj : MonoBehaviour
 
 	public bool isBoss;
 	public bool isIdle;
-	public bool isInvFall;
+	public bool isInvFall;	// hits never knock it down
 
 	public string objectID;
 	public string grabberID;
@@ -128,13 +128,35 @@ public class GameObj : MonoBehaviour
 	public Wave wave;
 	public GameObject objSwoosh1;
 
+	public virtual void Start ()
+	{
+		// --- an object keeps the id its spawner gave it; others get their name and a number
+		if (string.IsNullOrEmpty (objectID) || (MapManager.objectMap [objectID] != null && MapManager.objectMap [objectID] != (object)this)) {
+			nextObjectID++;
+			objectID = name.Replace ("(Clone)", "") + "_" + nextObjectID;
+		}
+		MapManager.objectMap [objectID] = this;
+		spawnPos = pos = transform.position;
+	}
+
+	public virtual void OnDestroy ()
+	{
+		if (objectID != null && MapManager.objectMap [objectID] == (object)this) {
+			MapManager.objectMap.Remove (objectID);
+		}
+	}
+
 	public void setState (int s)
 	{
 		state = s;
 		stateFrame = 0;
 	}
 
+	// --- shares this object's state with the other players of the room
 	public void sendAction ()
 	{
+		if (GameUI.isMulti) {
+			PhotonNetwork.RaiseEvent (1, new object[] { objectID, state, pos, vel, angle, hp, teamID }, false, RaiseEventOptions.Default);
+		}
 	}
 }
