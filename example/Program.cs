@@ -1,5 +1,5 @@
 // The host's part: what Unity does for the game. It builds the scene the game's first scene holds
-// (GameUI, MapManager, the camera, Purchaser, UserInfo), presses what a player would press, runs frames
+// (GameUI, MapManager, the camera, Purchaser, UserInfo, the face-cam overlay, the log viewer), presses what a player would press, runs frames
 // on the engine stand-in and prints what the game's code makes of it.
 using System;
 using System.Collections;
@@ -20,6 +20,10 @@ static class Program
 		new GameObject("GameUI").AddComponent<GameUI>();
 		new GameObject("Purchaser").AddComponent<Purchaser>();
 		UnityEngine.Object.Instantiate(Resources.Load("uiUserInfo", typeof(GameObject)));
+		UnityEngine.Object.Instantiate(Resources.Load("faceCam", typeof(GameObject)));
+		GameObject log = new GameObject("Reporter");
+		log.AddComponent<Reporter>();
+		log.AddComponent<ReporterGUI>();
 
 		Run(10);
 		Show("title");
@@ -33,14 +37,24 @@ static class Program
 		Run(40);
 		Show("fight starts");
 
-		// the player walks right into the room and fights: A attacks, now and then B jumps
+		// the player walks to the nearest enemy (or on to the right) and fights it: A attacks, now and then B jumps
+		bool continued = false;
 		for (int frame = 0; frame < 6000 && GameUI.state == GameUI.ST_READY; frame++)
 		{
+			if (GameUI.msgBoxStatus == "continueWait")
+			{
+				// the player is down and the game asks to continue: once, the player earns a continue through an ad
+				Show("continue?");
+				if (continued)
+					break;
+				continued = true;
+				Press("btnEarn");
+			}
 			GameObj enemy = Character.player ? MapManager.getClosestEnemy(Character.player) : null;
 			float gap = enemy ? enemy.pos.x - Character.player.pos.x : 99;
-			bool near = Mathf.Abs(gap) < 2.5f;
-			Input.SetKey(KeyCode.RightArrow, near ? gap > 0 && frame % 16 == 0 : frame % 300 < 200);
-			Input.SetKey(KeyCode.LeftArrow, near && gap < 0 && frame % 16 == 0);
+			bool near = Mathf.Abs(gap) < 1.5f;
+			Input.SetKey(KeyCode.RightArrow, gap > 0 && (!near || frame % 16 == 0));
+			Input.SetKey(KeyCode.LeftArrow, gap < 0 && (!near || frame % 16 == 0));
 			Input.SetKey(KeyCode.J, near && frame % 16 == 4);
 			Input.SetKey(KeyCode.K, frame % 300 == 250);
 			PlayerLoop.Frame();

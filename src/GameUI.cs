@@ -328,6 +328,8 @@ public class GameUI : MonoBehaviour
 		}
 		playerList.Clear ();
 		spawnPlayer ();
+		// the fight's checks wait again until the new fighter has started (its team is set then)
+		stateFrame = 0;
 		freezeAIFrame = Common.FrameCount () + 60;
 	}
 

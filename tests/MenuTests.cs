@@ -277,6 +277,7 @@ public class MenuTests
 		Scene.Run (2);
 		Assert.NotEqual (first, Character.player);
 		Assert.True (Character.player.hp > 0);
+		Assert.Equal (GameUI.ST_READY, GameUI.state);
 		Assert.Equal (0, GameSave.instance.continueCount);
 		Assert.Equal ("", GameUI.msgBoxStatus);
 
