@@ -1073,8 +1073,8 @@ public class Character : GameObj
 		}
 	}
 
-	// --- walks with the held object overhead; A or B throws it
-	public void doCarry ()
+	// --- the held object overhead while walking with it; null (and back to default) when it is gone
+	GameObj carryStep ()
 	{
 		GameObj held = heldObj ();
 		if (stateFrame == 1) {
@@ -1082,13 +1082,22 @@ public class Character : GameObj
 		}
 		if (!held) {
 			finish ();
-			return;
+			return null;
 		}
 		if (grounded ()) {
 			vel.y = -0.1f;
 		}
-		walkSteer (0.8f);
 		carryOverhead (held);
+		return held;
+	}
+
+	// --- walks with the held object overhead; A or B throws it
+	public void doCarry ()
+	{
+		if (!carryStep ()) {
+			return;
+		}
+		walkSteer (0.8f);
 		doAnim (carryAnim, Common.getDist (vel.x, vel.z) * 15f);
 		if (isHuman ? (kPressA == 1 || kPressB == 1) : stateFrame > 60) {
 			setState (S_THROW);
@@ -1099,18 +1108,9 @@ public class Character : GameObj
 	// --- carries it to targetPos, then throws it
 	public void doCarryTo ()
 	{
-		GameObj held = heldObj ();
-		if (stateFrame == 1) {
-			begin (carryAnim);
-		}
-		if (!held) {
-			finish ();
+		if (!carryStep ()) {
 			return;
 		}
-		if (grounded ()) {
-			vel.y = -0.1f;
-		}
-		carryOverhead (held);
 		if (moveToward (targetPos, walkSpeed * 0.8f) || stateFrame > 600) {
 			setState (S_THROW);
 			sendAction ();

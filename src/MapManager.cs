@@ -119,30 +119,21 @@ public class MapManager : MonoBehaviour
 	// the nearest fighter of another team that is alive and not waiting idle
 	public static GameObj getClosestEnemy (GameObj obj)
 	{
-		GameObj best = null;
-		float bestDist = float.MaxValue;
-		Character[] list = FindObjectsOfType<Character> ();
-		for (int i = 0; i < list.Length; i++) {
-			if (list [i].teamID == obj.teamID || !isFighting (list [i])) {
-				continue;
-			}
-			float dist = Common.getDist3 (list [i].transform.position, obj.transform.position);
-			if (dist < bestDist) {
-				best = list [i];
-				bestDist = dist;
-			}
-		}
-		return best;
+		return getClosest (obj, FindObjectsOfType<Character> (), true);
 	}
 
 	// the nearest projectile (a GameObj that is no fighter) of another team
 	public static GameObj getClosestFireball (GameObj obj)
 	{
+		return getClosest (obj, FindObjectsOfType<GameObj> (), false);
+	}
+
+	static GameObj getClosest (GameObj obj, GameObj[] list, bool fighters)
+	{
 		GameObj best = null;
 		float bestDist = float.MaxValue;
-		GameObj[] list = FindObjectsOfType<GameObj> ();
 		for (int i = 0; i < list.Length; i++) {
-			if (list [i] is Character || list [i].teamID == obj.teamID || !isAlive (list [i])) {
+			if (list [i] is Character != fighters || list [i].teamID == obj.teamID || !(fighters ? isFighting (list [i]) : isAlive (list [i]))) {
 				continue;
 			}
 			float dist = Common.getDist3 (list [i].transform.position, obj.transform.position);

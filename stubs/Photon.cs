@@ -68,26 +68,17 @@ public static class PhotonNetwork
 	// Once connected, the client waits in the lobby whenever it is not in a room.
 	public static bool insideLobby { get { return connected && room == null; } }
 	public static bool isMasterClient { get { return room != null && room.createdHere; } }
-	// The region the project's server settings name, used by ConnectUsingSettings (host-settable).
-	public static CloudRegionCode settingsRegion = CloudRegionCode.eu;
-
 	static PhotonNetwork()
 	{
 		playerName = "";
 		region = CloudRegionCode.none;
 	}
 
-	// Host side: a room another client opened in this process, for JoinRoom/JoinRandomRoom to find.
-	public static Room AddRoom(string name, int playerCount, int maxPlayers)
+	static Room AddRoom(string name, int playerCount, int maxPlayers)
 	{
 		Room r = new Room(name, playerCount, maxPlayers);
 		rooms.Add(r);
 		return r;
-	}
-
-	public static Room[] GetRoomList()
-	{
-		return rooms.ToArray();
 	}
 
 	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
@@ -98,11 +89,6 @@ public static class PhotonNetwork
 		PhotonNetwork.gameVersion = gameVersion;
 		connected = true;
 		return true;
-	}
-
-	public static bool ConnectUsingSettings(string gameVersion)
-	{
-		return ConnectToRegion(settingsRegion, gameVersion);
 	}
 
 	public static void Disconnect()

@@ -7,31 +7,14 @@ using Xunit;
 
 public class LobbyTests
 {
-	// the scene Unity would load, on a fresh save folder, with the recording overlay; the title is up after one frame
 	static void StartGame ()
 	{
-		Scene.Reset ();
-		Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "lobbytests-" + Guid.NewGuid ().ToString ("N"));
-		PhotonNetwork.Disconnect ();
-		Everyplay.StopRecording ();
-		GameUI.isMulti = false;
-		GameUI.isTraining = false;
-		GameUI.isPaused = false;
-		GameUI.mapID = 0;
-		GameUI.playerList.Clear ();
-		MapManager.rootRoom = null;
-		MapManager.objectMap.Clear ();
-		CameraBound.current = null;
-		Scene.Add<MapManager> ("map");
-		Scene.Add<MyCamera> ("camera");
-		Scene.Add<GameUI> ("gameui");
-		Scene.View ("faceCam");
-		Scene.Run (1);
+		Scene.StartGame ("faceCam");
 	}
 
 	static UICanvases Screen ()
 	{
-		return GameUI.objUI.GetComponent<UICanvases> ();
+		return Scene.Screen ();
 	}
 
 	// title, multi, the fighter chosen: the lobby, its word lists loaded

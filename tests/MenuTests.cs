@@ -9,31 +9,14 @@ using Xunit;
 // The menus: each button's UICanvases handler on its screen as GameUI shows it (GameUI.objUI).
 public class MenuTests
 {
-	// the scene Unity would load for the menus, on a fresh save folder; the title is up after one frame
 	static void StartGame ()
 	{
-		Scene.Reset ();
-		Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "menutests-" + Guid.NewGuid ().ToString ("N"));
-		GameUI.isMulti = false;
-		GameUI.isTraining = false;
-		GameUI.isPaused = false;
-		GameUI.hasDraft = false;
-		GameUI.myItem = null;
-		GameUI.saveRecordID = 0;
-		GameUI.secretTapCount = 0;
-		GameUI.playerList.Clear ();
-		MapManager.rootRoom = null;
-		MapManager.objectMap.Clear ();
-		CameraBound.current = null;
-		Scene.Add<MapManager> ("map");
-		Scene.Add<MyCamera> ("camera");
-		Scene.Add<GameUI> ("gameui");
-		Scene.Run (1);
+		Scene.StartGame ();
 	}
 
 	static UICanvases Screen ()
 	{
-		return GameUI.objUI.GetComponent<UICanvases> ();
+		return Scene.Screen ();
 	}
 
 	static GameObject UI (string path)

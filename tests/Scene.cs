@@ -22,6 +22,40 @@ static class Scene
 		return new GameObject(name).AddComponent<T>();
 	}
 
+	// the scene Unity would load for the menus (MapManager, camera, GameUI and the given views) on a fresh
+	// save folder and game state; the title is up after one frame
+	public static void StartGame(params string[] views)
+	{
+		Reset();
+		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gametests-" + System.Guid.NewGuid().ToString("N"));
+		PhotonNetwork.Disconnect();
+		Everyplay.StopRecording();
+		GameUI.isMulti = false;
+		GameUI.isTraining = false;
+		GameUI.isPaused = false;
+		GameUI.hasDraft = false;
+		GameUI.myItem = null;
+		GameUI.mapID = 0;
+		GameUI.saveRecordID = 0;
+		GameUI.secretTapCount = 0;
+		GameUI.playerList.Clear();
+		MapManager.rootRoom = null;
+		MapManager.objectMap.Clear();
+		CameraBound.current = null;
+		Add<MapManager>("map");
+		Add<MyCamera>("camera");
+		Add<GameUI>("gameui");
+		foreach (string view in views)
+			View(view);
+		Run(1);
+	}
+
+	// the screen GameUI shows
+	public static UICanvases Screen()
+	{
+		return GameUI.objUI.GetComponent<UICanvases>();
+	}
+
 	public static GameObject View(string name)
 	{
 		return (GameObject)Object.Instantiate(Resources.Load(name, typeof(GameObject)));

@@ -143,7 +143,6 @@ namespace UnityEngine
 		public int sortingOrder { get; set; }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Camera : Behaviour
 	{

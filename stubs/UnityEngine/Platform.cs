@@ -28,13 +28,12 @@ namespace UnityEngine
 		Joystick2Button0 = 370, Joystick2Button1, Joystick2Button2, Joystick2Button3, Joystick2Button4, Joystick2Button5, Joystick2Button6, Joystick2Button7, Joystick2Button8, Joystick2Button9,
 	}
 
-	// Input state is set by the host: SetKey, SetButton, SetAxis, mousePosition, touchCount.
+	// Input state is set by the host: SetKey, SetButton, mousePosition, touchCount.
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
 		static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get; set; }
 		public static bool anyKey => held.Count > 0;
@@ -47,7 +46,6 @@ namespace UnityEngine
 			if (!down && held.Remove(key)) upFrame[key] = frame;
 		}
 		public static void SetButton(string name, bool down) => buttons[name] = down;
-		public static void SetAxis(string name, float value) => axes[name] = value;
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out var f) && f == Time.frameCount;
@@ -56,8 +54,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
 		public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
 		public static bool GetButton(string name) => buttons.TryGetValue(name, out var b) && b;
-		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
-		public static float GetAxisRaw(string name) => GetAxis(name);
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
@@ -84,7 +80,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held.Clear(); downFrame.Clear(); upFrame.Clear(); buttons.Clear(); axes.Clear();
+			held.Clear(); downFrame.Clear(); upFrame.Clear(); buttons.Clear();
 			mousePosition = Vector3.zero;
 			touchCount = 0;
 		}

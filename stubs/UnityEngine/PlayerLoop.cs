@@ -54,7 +54,6 @@ namespace UnityEngine
 			SceneState.pendingDestroy.Clear();
 			SceneState.delayedDestroy.Clear();
 			SceneState.invokes.Clear();
-			SceneState.activeScene = "Main";
 			Coroutines.all.Clear();
 			Physics.touching.Clear();
 			errors.Clear();
@@ -112,7 +111,6 @@ namespace UnityEngine
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		internal static readonly List<(Object obj, double at)> delayedDestroy = new List<(Object, double)>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
-		internal static string activeScene = "Main";
 
 		internal static void EndOfFrame()
 		{
@@ -212,12 +210,6 @@ namespace UnityEngine
 		public object Current => null;
 		public bool MoveNext() => keepWaiting;
 		public virtual void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Time.unscaled + time; }
-		public override bool keepWaiting => Time.unscaled < until - 1e-6;
 	}
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
@@ -325,31 +317,6 @@ namespace UnityEngine
 				if (c.done || c.phase != phase) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; all.Remove(c); continue; }
 				if (Ready(c)) Step(c);
-			}
-		}
-	}
-
-	namespace SceneManagement
-	{
-		public struct Scene
-		{
-			public string name { get; internal set; }
-			public int buildIndex { get; internal set; }
-			public bool IsValid() => name != null;
-		}
-
-		public static class SceneManager
-		{
-			static int index;
-			public static Scene GetActiveScene() => new Scene { name = UnityEngine.SceneState.activeScene, buildIndex = index };
-			public static void LoadScene(int sceneBuildIndex) { index = sceneBuildIndex; Load("Scene" + sceneBuildIndex); }
-			public static void LoadScene(string sceneName) => Load(sceneName);
-			// Destroys (at the end of the frame) every root object not kept by DontDestroyOnLoad.
-			static void Load(string sceneName)
-			{
-				UnityEngine.SceneState.activeScene = sceneName;
-				foreach (var go in UnityEngine.SceneState.objects.ToArray())
-					if (go.transform.parent == null && !go.keepOnLoad) Object.Destroy(go);
 			}
 		}
 	}

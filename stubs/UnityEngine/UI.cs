@@ -142,11 +142,6 @@ namespace UnityEngine.UI
 		public bool preserveAspect { get; set; }
 	}
 
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture { get; set; }
-	}
-
 	public class Text : MaskableGraphic
 	{
 		public string text { get; set; } = "";
@@ -182,21 +177,4 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Toggle : Selectable
-	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		bool on;
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-	}
-
-	public class Slider : Selectable
-	{
-		public class SliderEvent : UnityEvent<float> { }
-		float v;
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1;
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float value { get => v; set { var c = Mathf.Clamp(value, minValue, maxValue); if (c == v) return; v = c; onValueChanged.Invoke(c); } }
-	}
 }
