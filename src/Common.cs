@@ -38,6 +38,16 @@ public class Common
 		return rndReal.Next (max);
 	}
 
+	// a number from the text's characters, the same in every run (string.GetHashCode differs from process to process on .NET)
+	public static int StableHash (string text)
+	{
+		int h = 0;
+		for (int i = 0; i < text.Length; i++) {
+			h = h * 31 + text [i];
+		}
+		return h;
+	}
+
 	public static float getDist (float dx, float dz)
 	{
 		return Mathf.Sqrt (dx * dx + dz * dz);

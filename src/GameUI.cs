@@ -30,6 +30,7 @@ public class GameUI : MonoBehaviour
 
 	public static bool hasDraft;
 	public static bool hasIdleWait = true;
+	public static bool hasPromoted;
 	public static bool hasPurchased;
 	public static bool is1V1;
 	public static bool isControllerControl;
@@ -228,6 +229,11 @@ public class GameUI : MonoBehaviour
 		} else if (s == ST_SELECT) {
 			objBG = new GameObject ("bg");
 			new GameObject ("charselectmodel").transform.parent = objBG.transform;
+			// the promotion popup, once a run, until something is bought
+			if (!hasPurchased && !hasPromoted) {
+				hasPromoted = true;
+				uiPopupActive = (GameObject)Instantiate (Resources.Load ("uipromoteIAP", typeof(GameObject)), Vector3.zero, Quaternion.identity, objUI.transform);
+			}
 		} else if (s == ST_OUTFITS) {
 			objBG = new GameObject ("bg");
 			objCharModel = (GameObject)Instantiate (MapManager.GetInstance ().charList [getCharID ("charjimothy")], Vector3.zero, Quaternion.identity);
@@ -242,6 +248,7 @@ public class GameUI : MonoBehaviour
 			startFight ();
 		} else if (s == ST_RESULT) {
 			clearStage ();
+			objUI.transform.Find ("popupshare").gameObject.SetActive (Everyplay.IsRecording ());
 		} else if (s == ST_DRAFT) {
 			draftChar ();
 		}

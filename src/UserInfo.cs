@@ -101,7 +101,7 @@ public class UserInfo : MonoBehaviour
     public void SetAsyncImage(string url, Image image)
     {
         //hashcode可能会重复
-        if (!File.Exists(path + url.GetHashCode()))
+        if (!File.Exists(path + Common.StableHash(url)))
         {
             StartCoroutine(DownloadImage(url, image));
         }
@@ -113,14 +113,14 @@ public class UserInfo : MonoBehaviour
 
     IEnumerator DownloadImage(string url, Image image)
     {
-        Debug.Log("downloading new image:" + path + url.GetHashCode());
+        Debug.Log("downloading new image:" + path + Common.StableHash(url));
         WWW www = new WWW(url);
         yield return www;
 
         Texture2D tex2d = www.texture;
         byte[] pngData = tex2d.EncodeToPNG();
         // Saved as PNG before display, so the next request for this URL loads it locally.
-        File.WriteAllBytes(path + url.GetHashCode(), pngData);
+        File.WriteAllBytes(path + Common.StableHash(url), pngData);
 
         // Pivot (0,0) is the bottom-left corner.
         Sprite m_sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
@@ -129,7 +129,7 @@ public class UserInfo : MonoBehaviour
 
     IEnumerator LoadLocalImage(string url, Image image)
     {
-        string filePath = "file:///" + path + url.GetHashCode();
+        string filePath = "file:///" + path + Common.StableHash(url);
         Debug.Log("getting local image:" + filePath);
         WWW www = new WWW(filePath);
         yield return www;

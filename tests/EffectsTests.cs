@@ -46,14 +46,35 @@ public class PopupTests
 		Assert.True(popup.transform.Find("TextFailed").gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void ShareVideoPopupDestroysItsObject()
+	// a training fight to its result screen, recorded or not; its one enemy falls
+	static GameObject ResultShareVideoPopup(bool recorded)
 	{
-		Scene.Reset();
-		shareVideoPopup popup = Scene.Add<shareVideoPopup>("popupShare");
-		GameObject obj = popup.gameObject;
-		popup.DestroySelf();
+		Scene.StartGame("faceCam");
+		if (recorded)
+			uiEveryPlay.GetInstance().btnEveryPlayAuto();
+		Scene.Screen().btnTraining();
 		Scene.Run(1);
-		Assert.False(obj);
+		Scene.Screen().btnSelect();
+		Scene.Run(31);
+		foreach (Character c in MapManager.rootRoom.GetComponentsInChildren<Character>())
+			if (c != Character.player)
+				c.hp = 0;
+		Scene.Run(1);
+		Assert.Equal(GameUI.ST_RESULT, GameUI.state);
+		return GameUI.objUI.transform.Find("popupshare").gameObject;
+	}
+
+	[Fact]
+	public void ShareVideoPopupShowsAfterARecordedFightAndDestroysItsObject()
+	{
+		Assert.False(ResultShareVideoPopup(false).activeSelf);
+		GameObject popup = ResultShareVideoPopup(true);
+		Assert.True(popup.activeSelf);
+		Scene.Screen().btnShareEveryPlay();
+		Assert.Equal("ShowSharingModal", Everyplay.LastAction);
+		popup.GetComponent<shareVideoPopup>().DestroySelf();
+		Scene.Run(1);
+		Assert.False(popup);
+		Assert.Empty(PlayerLoop.errors);
 	}
 }

@@ -34,6 +34,8 @@ static class Scene
 		GameUI.isTraining = false;
 		GameUI.isPaused = false;
 		GameUI.hasDraft = false;
+		GameUI.hasPromoted = false;
+		GameUI.hasPurchased = false;
 		GameUI.myItem = null;
 		GameUI.mapID = 0;
 		GameUI.saveRecordID = 0;

@@ -15,6 +15,8 @@ public class StoreTests
 		AndroidJavaObject.Reset ();
 		Purchaser.m_StoreController = null;
 		GameUI.uiPopupActive = null;
+		GameUI.hasPromoted = false;
+		GameUI.hasPurchased = false;
 		Scene.Add<MapManager> ("map");
 		Scene.Add<GameUI> ("ui");
 		GameSave.instance = new GameSave ();
@@ -69,12 +71,17 @@ public class StoreTests
 	public void PromotionButtonsBuyThePacksAndCloseThePopup ()
 	{
 		StartStore ();
-		GameObject popup = Scene.View ("uipromoteIAP");
-		GameUI.uiPopupActive = popup;
+		GameUI.setState (GameUI.ST_SELECT);
+		GameObject popup = GameUI.uiPopupActive;
+		Assert.Equal (GameUI.objUI.transform, popup.transform.parent);
 		popup.GetComponent<UICanvases> ().btnAllChars ();
 		Assert.Equal (GameSave.MAX_CHAR, OwnedCount ());
 		Scene.Run (1);
 		Assert.False (popup);
+		// once bought, a new run's select shows it no more
+		GameUI.hasPromoted = false;
+		GameUI.setState (GameUI.ST_SELECT);
+		Assert.False (GameUI.uiPopupActive);
 
 		popup = Scene.View ("uipromoteIAP");
 		GameUI.uiPopupActive = popup;
@@ -177,17 +184,21 @@ public class StoreTests
 		Assert.Equal ("Kim", info.txtUserName.text);
 		Assert.True (info.txtUserName.gameObject.activeSelf);
 		Assert.Equal ("Kim", PhotonNetwork.playerName);
-		string cached = info.path + url.GetHashCode ();
+		string cached = info.path + Common.StableHash (url);
 		Assert.Equal (File.ReadAllBytes (png), File.ReadAllBytes (cached));
 		Assert.Equal (3, info.imgUser.sprite.texture.width);
-
-		// the source is gone: the second start loads the avatar from the cache
 		File.Delete (png);
+		File.Delete (cached);
+
+		// an earlier run cached this URL's avatar (the file name is the same in every run): it loads from there, nothing is downloaded
+		string earlier = info.path + "-849398561";
+		File.WriteAllBytes (earlier, new Texture2D (4, 5).EncodeToPNG ());
+		AndroidJavaObject.SetAnswer ("getImageData", "http://avatars.example/kim.png");
 		UserInfo again = Scene.View ("uiUserInfo").GetComponent<UserInfo> ();
 		Scene.Run (3);
 		Assert.True (again.imgUser.gameObject.activeSelf);
-		Assert.Equal (2, again.imgUser.sprite.texture.height);
-		File.Delete (cached);
+		Assert.Equal (5, again.imgUser.sprite.texture.height);
+		File.Delete (earlier);
 
 		// nothing from the channel: both stay hidden
 		AndroidJavaObject.Reset ();
@@ -205,8 +216,7 @@ public class StoreTests
 		GameUI.setState (GameUI.ST_SELECT);
 		GameObject overlay = new GameObject ("overlay");
 		GameUI.objOverlay = overlay;
-		GameObject popup = Scene.View ("uipromoteIAP");
-		GameUI.uiPopupActive = popup;
+		GameObject popup = GameUI.uiPopupActive;
 		CanvasGroup group = popup.GetComponent<CanvasGroup> ();
 		Scene.Run (13);
 		Assert.InRange (group.alpha, 0.4f, 0.6f);
