@@ -106,6 +106,7 @@ public class Character : GameObj
 	void Awake ()
 	{
 		item = new Item (name.Replace ("(Clone)", ""));
+		nickName = item.displayName;
 		defaultWalkSpeed = walkSpeed = item.walkSpeed;
 		baseDamage = item.baseDamage;
 		control = GetComponent<CharacterController> ();
@@ -558,13 +559,13 @@ public class Character : GameObj
 		}
 	}
 
-	// --- the item in reach that A would pick up (the P cursor shows it)
+	// --- the item in reach that A would pick up (the P cursor shows it): one lying where it fell (S_STAND)
 	void findPickup ()
 	{
 		objPickup = null;
 		foreach (object o in MapManager.objectMap.Values) {
 			GameObj g = o as GameObj;
-			if (!g || g is Character || g.grabberID != null) {
+			if (!g || g is Character || g.grabberID != null || g.state != S_STAND) {
 				continue;
 			}
 			Vector3 d = g.transform.position - pos;

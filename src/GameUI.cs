@@ -143,6 +143,7 @@ public class GameUI : MonoBehaviour
 	{
 		stateFrame++;
 		updateJoystick ();
+		updateButtons ();
 		updateMsgBox ();
 		if (state == ST_READY) {
 			updateFight ();
@@ -168,6 +169,29 @@ public class GameUI : MonoBehaviour
 			joyDist [0] = 100;
 		} else {
 			joyDist [0] = 0;
+		}
+	}
+
+	// --- a controller's button hands the fighters' buttons to the controllers; an attack button (key, touch or
+	// controller A, as the fighter counts it in kPressA) let go after 30 frames held releases the charge
+	static int[] attackHeldFrames = new int[4];
+
+	static void updateButtons ()
+	{
+		for (int i = 0; i < controllerPlayer.Length; i++) {
+			if (controllerPlayer [i].GetButton ("BtnA") || controllerPlayer [i].GetButton ("BtnB") || controllerPlayer [i].GetButton ("BtnX") || controllerPlayer [i].GetButton ("BtnY")) {
+				isControllerControl = true;
+			}
+		}
+		for (int i = 0; i < playerList.Count; i++) {
+			Character c = (Character)playerList [i];
+			if (!c || c.isOtherPlayer) {
+				continue;
+			}
+			if (c.kPressA == 0 && attackHeldFrames [c.controllerID] >= 30) {
+				releaseChargeFrame [c.controllerID] = Common.FrameCount ();
+			}
+			attackHeldFrames [c.controllerID] = c.kPressA;
 		}
 	}
 

@@ -290,4 +290,103 @@ public class FighterTests
 		Assert.True(ai.pos.x < camX - 9);
 		GameUI.is1V1 = false;
 	}
+
+	[Fact]
+	public void ADroppedWeaponShowsThePickupCursorAndAPicksItUp()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Scene.Run(2);
+		MapManager.rootRoom = new GameObject("room");
+		p.setState(GameObj.ST_SETWEAPON + 2);
+		Scene.Run(15);
+		GameObj shield = GameObject.Find("itemshield(Clone)").GetComponent<GameObj>();
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Assert.Same(shield, p.objPickup);
+		Assert.Equal(shield.transform.position, p.objPickupCursor.transform.position);
+		Press(p.keyBtnA);
+		Assert.Equal(GameObj.S_PICKUP, p.state);
+		Scene.Run(12);
+		Assert.Equal(GameObj.S_CARRY, p.state);
+		Assert.Equal(p.objectID, shield.grabberID);
+		Assert.False(p.objPickupCursor);
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void AControllerButtonTakesOverAndActsAsTheKey()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Scene.Run(2);
+		Rewired.Player pad = GameUI.controllerPlayer[0];
+		pad.SetButton("BtnB", true);
+		Scene.Run(1);
+		pad.SetButton("BtnB", false);
+		Assert.True(GameUI.isControllerControl);
+		Assert.Equal(GameObj.S_JUMP, p.state);
+	}
+
+	[Fact]
+	public void AnAttackButtonLetGoAfterThirtyFramesStartsTheCharge()
+	{
+		Fight();
+		Player p = Fighter(0, true);
+		Scene.Run(2);
+		Press(p.keyBtnA, 20);
+		Scene.Run(20);
+		Assert.Equal(-100, GameUI.releaseChargeFrame[0]);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Press(p.keyBtnA, 30);
+		Scene.Run(2);
+		Assert.InRange(GameUI.releaseChargeFrame[0], Common.FrameCount() - 2, Common.FrameCount());
+		Assert.Equal(GameObj.S_CHARGE, p.state);
+	}
+
+	// --- the mission's fight as GameUI starts it, the player's fighter brought near the boss spawner
+	static Player Boss(int mission)
+	{
+		GameUI.currentMission = new Mission(mission);
+		GameUI.setState(GameUI.ST_READY);
+		Scene.Run(1);
+		Place(Character.player, 40);
+		MyCamera.getInstance().transform.position = Character.player.pos + MapManager.camOffset;
+		Player boss = System.Array.Find(MapManager.rootRoom.GetComponentsInChildren<Player>(), c => c.isBoss);
+		for (int i = 0; i < 100 && boss.state == GameObj.AIIDLE; i++)
+			Scene.Run(1);
+		return boss;
+	}
+
+	static string BossName()
+	{
+		return GameUI.objUI.transform.Find("txtBossName").GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	[Fact]
+	public void BossesEnterAsTheirViewsSayAndTheirNameShows()
+	{
+		Scene.StartGame();
+		GameUI.isRumble = GameUI.isFFA = false;
+		// the eagle rides its linked craft down, lands and fights as the boss
+		Player eagle = Boss(21);
+		Assert.Equal(GameObj.AI_EAGLEINTRO, eagle.state);
+		Scene.Run(300);
+		Assert.InRange(eagle.pos.y, 2f, 9f);
+		Assert.Equal(eagle.objLink[0].transform.position.y, eagle.transform.position.y, 3);
+		Assert.Equal("", BossName());
+		Scene.Run(210);
+		Assert.Equal(GameObj.AI_EAGLE, eagle.state);
+		Assert.Same(eagle, GameUI.objBoss);
+		Assert.Equal("Eagle", BossName());
+
+		// smith shows his name at once, then walks in and fights
+		Player smith = Boss(20);
+		Assert.Equal(GameObj.AI_SMITHINTRO, smith.state);
+		Scene.Run(2);
+		Assert.Equal("Smith", BossName());
+		Scene.Run(200);
+		Assert.Equal(GameObj.AI_SMITH, smith.state);
+		Assert.True(smith.pos.z < -2f);
+		Assert.Empty(PlayerLoop.errors);
+	}
 }
