@@ -100,6 +100,14 @@ public class Common
 		sound.Play ();
 	}
 
+	public static void PlayMusic (string name)
+	{
+		if (GameSave.instance.hasMusic) {
+			music.clip = Resources.Load (name, typeof(AudioClip)) as AudioClip;
+			music.Play ();
+		}
+	}
+
 	public static void PlaySound (string name)
 	{
 		if (GameSave.instance.hasSound) {

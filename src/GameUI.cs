@@ -128,6 +128,7 @@ public class GameUI : MonoBehaviour
 			controllerPlayer [i] = Rewired.ReInput.players.GetPlayer (i);
 		}
 		GameSave.instance = GameSave.load ();
+		QualitySettings.SetQualityLevel (6 + GameSave.instance.qualityLevel, true);
 	}
 
 	void Start ()
@@ -219,11 +220,35 @@ public class GameUI : MonoBehaviour
 			objUI = (GameObject)Instantiate (Resources.Load (view, typeof(GameObject)), Vector3.zero, Quaternion.identity);
 		}
 
-		if (s == ST_TITLE) {
+		// training (map 25) is left on the title or the world map
+		if (s == ST_TITLE || s == ST_WORLDMAP) {
 			isTraining = false;
+			mapID = 0;
+		}
+		if (s == ST_TITLE) {
 			currentMission = missionCampaign;
 			if (GameSave.instance.playCount == 3) {
 				setOverlay (objUI.transform.Find ("popuprate").gameObject, "btnOK");
+			}
+		} else if (s == ST_OPTIONS) {
+			// the screen's own buttons show the saved choices
+			UICanvases options = objUI.GetComponent<UICanvases> ();
+			if (GameSave.instance.qualityLevel == 0) {
+				options.btnFast ();
+			} else if (GameSave.instance.qualityLevel == 1) {
+				options.btnGood ();
+			} else {
+				options.btnBest ();
+			}
+			if (GameSave.instance.hasSound) {
+				options.btnSFXOn ();
+			} else {
+				options.btnSFXOff ();
+			}
+			if (GameSave.instance.hasMusic) {
+				options.btnMusicOn ();
+			} else {
+				options.btnMusicOff ();
 			}
 		} else if (s == ST_SELECT) {
 			objBG = new GameObject ("bg");
@@ -250,9 +275,11 @@ public class GameUI : MonoBehaviour
 	// --- the fight: the room, the player's fighter at the spawn point, the AI ratios
 	static void startFight ()
 	{
+		GameSave save = GameSave.instance;
 		if (!isTraining) {
 			mapID = currentMission.missionID;
-			teamOutfit [0] = GameSave.instance.myOutfitID;
+			// an outfit only tried on the stand is not worn
+			teamOutfit [0] = save.myOutfitID >= 0 && save.hasOutfit [save.myOutfitID] ? save.myOutfitID : -1;
 		}
 		spawnerBasic.specialID = 0;
 		spawnerBasic.spawnID = 0;
@@ -260,11 +287,16 @@ public class GameUI : MonoBehaviour
 		isPaused = false;
 		MapManager.rootRoom = (GameObject)Instantiate (Resources.Load ("room", typeof(GameObject)), Vector3.zero, Quaternion.identity);
 		spawnPlayer ();
-		if (GameSave.instance.charStatus [mySkinID] == 3) {
-			GameSave.instance.charTryCount [mySkinID]--;
+		// a trial's last play takes it off the equip list
+		if (save.charStatus [mySkinID] == 3 && save.charTryCount [mySkinID] > 0) {
+			save.charTryCount [mySkinID]--;
+			if (save.charTryCount [mySkinID] == 0) {
+				save.equipListChar.Remove (MapManager.GetInstance ().charList [mySkinID].name);
+			}
 			saveRecord ();
 		}
 		updateDiff ();
+		Common.PlayMusic ("music1");
 		freezePlayerFrame = Common.FrameCount () + 30;
 		blockAttackFrame = Common.FrameCount () + 30;
 		hideLoading ();
@@ -414,6 +446,7 @@ public class GameUI : MonoBehaviour
 			if (pay (500 + 100 * currentOutfitID)) {
 				save.hasOutfit [currentOutfitID] = true;
 				save.myOutfitID = currentOutfitID;
+				saveRecord ();
 				setOutfit (objCharModel, currentOutfitID);
 				objUI.GetComponent<UICanvases> ().btnOutfitHover (currentOutfitID);
 			}
@@ -423,6 +456,7 @@ public class GameUI : MonoBehaviour
 				closePopup ();
 			} else if (pay (save.weaponLevel [currentWeaponID] * 400)) {
 				save.weaponLevel [currentWeaponID]++;
+				saveRecord ();
 				objUI.GetComponent<UICanvases> ().btnWeapon (currentWeaponID);
 			}
 			break;
@@ -495,22 +529,17 @@ public class GameUI : MonoBehaviour
 			return false;
 		}
 		GameSave.instance.myCoin -= cost;
-		saveRecord ();
 		closePopup ();
 		return true;
 	}
 
-	// the character just bought or tried is equipped (as a click on it does) and shown
+	// the character just bought or tried is equipped by the rule of a click on it (equip order, star budget) and shown
 	static void equipChar ()
 	{
-		saveRecord ();
 		closePopup ();
-		UICanvases screen = objUI.GetComponent<UICanvases> ();
-		if (GameSave.instance.equipListChar.Contains (myItem.name)) {
-			screen.updateCharDisplay (myItem.name);
-		} else {
-			screen.btnChar (myItem.name.Substring (4));
-		}
+		GameSave.instance.equipListChar.Remove (myItem.name);
+		objUI.GetComponent<UICanvases> ().btnChar (myItem.name.Substring (4));
+		saveRecord ();
 	}
 
 	static int getCharCost (Item item)

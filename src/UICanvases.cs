@@ -79,10 +79,12 @@ public class UICanvases : MonoBehaviour
 		Purchaser.GetInstance ().RestorePurchases();
 	}
 	public void btnMultiArcade() {
+		GameUI.isRumble = false;
 		GameSave.instance.mapRndID = Common.RndReal (1000);
 		GameUI.setState(GameUI.ST_READY);
 	}
 	public void btnMultiRumble() {
+		GameUI.isRumble = true;
 		GameSave.instance.mapRndID = Common.RndReal (1000);
 		GameUI.setState(GameUI.ST_READY);
 	}

@@ -28,11 +28,19 @@ namespace I2.Loc
 			return new List<string>(languages);
 		}
 
-		// The first language until another one of the file is chosen.
+		// The language chosen last, kept in PlayerPrefs as I2 does ("I2 Language"), else the first of the file.
 		public static string CurrentLanguage
 		{
 			get { Load(); return current; }
-			set { Load(); if (languages.Contains(value)) current = value; }
+			set
+			{
+				Load();
+				if (languages.Contains(value))
+				{
+					current = value;
+					UnityEngine.PlayerPrefs.SetString("I2 Language", value);
+				}
+			}
 		}
 
 		public static string GetTranslation(string term)
@@ -58,7 +66,8 @@ namespace I2.Loc
 			if (rows.Count == 0)
 				return;
 			languages.AddRange(rows[0].GetRange(1, rows[0].Count - 1));
-			current = languages.Count > 0 ? languages[0] : null;
+			string saved = UnityEngine.PlayerPrefs.GetString("I2 Language", "");
+			current = languages.Contains(saved) ? saved : languages.Count > 0 ? languages[0] : null;
 			for (int r = 1; r < rows.Count; r++)
 			{
 				if (rows[r][0] != "")

@@ -70,6 +70,82 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void OptionsShowTheSavedChoicesAndTheLanguageOverARestart ()
+	{
+		StartGame ();
+		Screen ().btnOptions ();
+		Screen ().btnBest ();
+		Screen ().btnSFXOff ();
+		Screen ().btnLanuageRight ();
+		Screen ().btnBackOptions ();
+		Scene.Restart ();
+		Assert.Equal (8, QualitySettings.GetQualityLevel ());
+		Assert.Equal ("English", LocalizationManager.CurrentLanguage);
+		Screen ().btnOptions ();
+		Assert.Equal ("btnyellowsquare", SpriteOf ("btnQuality2"));
+		Assert.Equal ("btnyellowsquare", SpriteOf ("btnSFXoff"));
+		Assert.Equal ("btnyellowsquare", SpriteOf ("btnMusicOn"));
+	}
+
+	static void Training ()
+	{
+		Screen ().btnTraining ();
+		Scene.Run (1);
+		Screen ().btnSelect ();
+	}
+
+	[Fact]
+	public void FightMusicPlaysOnlyWithMusicOnAndStopsOnQuit ()
+	{
+		StartGame ();
+		Screen ().btnOptions ();
+		Screen ().btnMusicOff ();
+		Screen ().btnBackOptions ();
+		Training ();
+		Assert.False (Common.music.isPlaying);
+		Screen ().btnQuit ();
+		Screen ().btnOptions ();
+		Screen ().btnMusicOn ();
+		Screen ().btnBackOptions ();
+		Training ();
+		Assert.True (Common.music.isPlaying);
+		Assert.Equal ("music1", Common.music.clip.name);
+		Screen ().btnQuit ();
+		Assert.False (Common.music.isPlaying);
+	}
+
+	[Fact]
+	public void BackFromAMissionSelectAfterTrainingGoesToTheWorldMap ()
+	{
+		StartGame ();
+		GameSave.instance.unlockedStageID [0] = 3;
+		// training quit to the title, then a mission
+		Training ();
+		Screen ().btnQuit ();
+		Screen ().btnPlay ();
+		UI ("mission3").GetComponent<UICanvases> ().clickMission ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnBackSelect ();
+		Assert.Equal (GameUI.ST_WORLDMAP, GameUI.state);
+		// training won, its result leads to the world map
+		Screen ().btnBackStageSelect ();
+		Training ();
+		Scene.Run (31);
+		foreach (Character c in MapManager.rootRoom.GetComponentsInChildren<Character> ())
+			if (c != Character.player)
+				c.hp = 0;
+		Scene.Run (1);
+		Screen ().btnOKStageClear ();
+		Assert.False (GameUI.isTraining);
+		UI ("mission3").GetComponent<UICanvases> ().clickMission ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnBackSelect ();
+		Assert.Equal (GameUI.ST_WORLDMAP, GameUI.state);
+	}
+
+	[Fact]
 	public void TitleDraftChecksCoinsAndPlayGoesToSelect ()
 	{
 		StartGame ();
@@ -163,6 +239,11 @@ public class MenuTests
 		Assert.NotNull (GameUI.objBG.transform.Find ("charjimothy"));
 
 		Screen ().btnBackOutfits ();
+		// what was bought is in the save with the coins spent
+		Scene.Restart ();
+		Assert.True (GameSave.instance.hasOutfit [1]);
+		Assert.Equal (1, GameSave.instance.myOutfitID);
+		Assert.Equal (400, GameSave.instance.myCoin);
 		Screen ().btnWeapons ();
 		GameSave.instance.myLevel = 3;
 		Screen ().btnWeapon (2);
@@ -184,6 +265,25 @@ public class MenuTests
 		Scene.Run (1);
 		Assert.True (UI ("popupwhoops").activeSelf);
 		Assert.Equal (2, GameSave.instance.weaponLevel [2]);
+		Scene.Restart ();
+		Assert.Equal (0, GameSave.instance.myCoin);
+		Assert.Equal (2, GameSave.instance.weaponLevel [2]);
+	}
+
+	[Fact]
+	public void AnOutfitOnlyTriedOnIsNotWornIntoTheFight ()
+	{
+		StartGame ();
+		GameSave.instance.unlockedStageID [0] = 2;
+		Screen ().btnOutfits ();
+		Screen ().btnOutfit (2);
+		Assert.Equal (2, GameSave.instance.myOutfitID);
+		Screen ().btnBackOutfits ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnSelect ();
+		Assert.Equal (GameUI.ST_READY, GameUI.state);
+		Assert.Equal (-1, GameUI.teamOutfit [0]);
 	}
 
 	[Fact]
@@ -276,6 +376,29 @@ public class MenuTests
 		Assert.Empty (PlayerLoop.errors);
 	}
 
+	// the lobby's rumble: only the first regular spawner fights; arcade: all of them
+	[Fact]
+	public void RumbleFightsOneSpawnerAndArcadeAll ()
+	{
+		StartGame ();
+		int[] counts = new int[2];
+		for (int i = 0; i < 2; i++) {
+			Screen ().btnMulti ();
+			Scene.Run (1);
+			Screen ().btnSelect ();
+			if (i == 0) {
+				Screen ().btnMultiRumble ();
+			} else {
+				Screen ().btnMultiArcade ();
+			}
+			Scene.Run (2);
+			counts [i] = MapManager.rootRoom.GetComponentsInChildren<Character> ().Length - 1;
+			Screen ().btnQuit ();
+			Scene.Run (1);
+		}
+		Assert.Equal (new[] { 1, 3 }, counts);
+	}
+
 	[Fact]
 	public void StoreEarnsCoinsThroughAnAdAndGoesBack ()
 	{
@@ -348,6 +471,52 @@ public class MenuTests
 		Assert.Equal (5, GameUI.equippedStarCount);
 		Screen ().btnChar ("eagle");
 		Assert.Equal (new[] { "charlouise" }, GameSave.instance.equipListChar.ToArray ());
+	}
+
+	[Fact]
+	public void ABoughtCharacterIsEquippedWithinTheStarBudget ()
+	{
+		StartGame ();
+		Scene.Add<Purchaser> ("purchaser");
+		GameSave.instance.unlockedStageID [0] = 6;
+		GameSave.instance.charStatus [CharID ("charlouise")] = 2;
+		GameSave.instance.charStatus [CharID ("chareagle")] = 2;
+		Screen ().btnPlay ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnChar ("louise");
+		Screen ().btnChar ("eagle");
+		Screen ().btnChar ("raven");
+		Screen ().btnCharPurchase ();
+		Scene.Run (1);
+		Screen ().btnConfirmPurchaseChar ();
+		Scene.Run (2);
+		Assert.Equal (2, GameSave.instance.charStatus [CharID ("charraven")]);
+		Assert.Equal (new[] { "charraven" }, GameSave.load ().equipListChar.ToArray ());
+		Assert.Equal (3, GameUI.equippedStarCount);
+	}
+
+	[Fact]
+	public void AnExpiredTrialNeverFightsAgain ()
+	{
+		StartGame ();
+		int louise = CharID ("charlouise");
+		GameSave.instance.unlockedStageID [0] = 2;
+		GameSave.instance.charStatus [louise] = 3;
+		GameSave.instance.charTryCount [louise] = 1;
+		Screen ().btnPlay ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnChar ("louise");
+		Screen ().btnSelect ();
+		Assert.Equal (louise, GameUI.mySkinID);
+		Screen ().btnQuit ();
+		Screen ().btnWorldMapOverlayFight ();
+		Scene.Run (1);
+		Screen ().btnSelect ();
+		Assert.Equal (GameUI.ST_READY, GameUI.state);
+		Assert.Equal (CharID ("charjimothy"), GameUI.mySkinID);
+		Assert.Equal (0, GameSave.instance.charTryCount [louise]);
 	}
 
 	[Fact]

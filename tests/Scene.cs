@@ -26,12 +26,20 @@ static class Scene
 	// save folder and game state; the title is up after one frame
 	public static void StartGame(params string[] views)
 	{
-		Reset();
 		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gametests-" + System.Guid.NewGuid().ToString("N"));
+		Restart(views);
+	}
+
+	// the game started again on the save folder it has, as a new process would (the language stand-in reads it again)
+	public static void Restart(params string[] views)
+	{
+		Reset();
+		I2.Loc.LocalizationManager.DataPath = I2.Loc.LocalizationManager.DataPath;
 		PhotonNetwork.Disconnect();
 		Everyplay.StopRecording();
 		GameUI.isMulti = false;
 		GameUI.isTraining = false;
+		GameUI.isRumble = false;
 		GameUI.isPaused = false;
 		GameUI.hasDraft = false;
 		GameUI.myItem = null;
