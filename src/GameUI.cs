@@ -137,6 +137,8 @@ public class GameUI : MonoBehaviour
 		// the starter character is always owned
 		mySkinID = getCharID ("charjimothy");
 		GameSave.instance.charStatus [mySkinID] = Mathf.Max (GameSave.instance.charStatus [mySkinID], 2);
+		// a trial whose plays are used up is not equipped
+		GameSave.instance.equipListChar.RemoveAll (n => GameSave.instance.charStatus [getCharID (n)] == 3 && GameSave.instance.charTryCount [getCharID (n)] == 0);
 		missionCampaign = new Mission (GameSave.instance.unlockedStageID [0]);
 		setState (ST_TITLE);
 	}

@@ -28,7 +28,7 @@ namespace I2.Loc
 			return new List<string>(languages);
 		}
 
-		// The language chosen last, kept in PlayerPrefs as I2 does ("I2 Language"), else the first of the file.
+		// The language chosen last, kept in PlayerPrefs under "Language", else the first of the file.
 		public static string CurrentLanguage
 		{
 			get { Load(); return current; }
@@ -38,7 +38,7 @@ namespace I2.Loc
 				if (languages.Contains(value))
 				{
 					current = value;
-					UnityEngine.PlayerPrefs.SetString("I2 Language", value);
+					UnityEngine.PlayerPrefs.SetString("Language", value);
 				}
 			}
 		}
@@ -66,7 +66,7 @@ namespace I2.Loc
 			if (rows.Count == 0)
 				return;
 			languages.AddRange(rows[0].GetRange(1, rows[0].Count - 1));
-			string saved = UnityEngine.PlayerPrefs.GetString("I2 Language", "");
+			string saved = UnityEngine.PlayerPrefs.GetString("Language", "");
 			current = languages.Contains(saved) ? saved : languages.Count > 0 ? languages[0] : null;
 			for (int r = 1; r < rows.Count; r++)
 			{

@@ -517,6 +517,11 @@ public class MenuTests
 		Assert.Equal (GameUI.ST_READY, GameUI.state);
 		Assert.Equal (CharID ("charjimothy"), GameUI.mySkinID);
 		Assert.Equal (0, GameSave.instance.charTryCount [louise]);
+		// a save that still lists it: a restart takes it off
+		GameSave.instance.equipListChar.Insert (0, "charlouise");
+		GameUI.saveRecord ();
+		Scene.Restart ();
+		Assert.DoesNotContain ("charlouise", GameSave.instance.equipListChar);
 	}
 
 	[Fact]
