@@ -37,7 +37,7 @@ static class Program
 		Run(40);
 		Show("fight starts");
 
-		// the player walks to the nearest enemy (or on to the right) and fights it: A attacks, now and then B jumps
+		// the player walks to the nearest enemy (or on to the right) and fights it: A attacks, now and then B jumps, and B jumps a shot that comes near
 		bool continued = false;
 		for (int frame = 0; frame < 6000 && GameUI.state == GameUI.ST_READY; frame++)
 		{
@@ -56,7 +56,8 @@ static class Program
 			Input.SetKey(KeyCode.RightArrow, gap > 0 && (!near || frame % 16 == 0));
 			Input.SetKey(KeyCode.LeftArrow, gap < 0 && (!near || frame % 16 == 0));
 			Input.SetKey(KeyCode.J, near && frame % 16 == 4);
-			Input.SetKey(KeyCode.K, frame % 300 == 250);
+			GameObj shot = Character.player ? MapManager.getClosestFireball(Character.player) : null;
+			Input.SetKey(KeyCode.K, frame % 300 == 250 || (shot && Mathf.Abs(shot.pos.x - Character.player.pos.x) < 3));
 			PlayerLoop.Frame();
 			if (frame % 500 == 0)
 				Show("fight, frame " + frame);

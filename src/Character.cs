@@ -146,7 +146,7 @@ public class Character : GameObj
 		}
 	}
 
-	// --- what the animations' events do: a fighter shown again after idling, the grab of AI_GRAB,
+	// --- what the animations' events do: a fighter shown again after idling, the grab of AI_GRAB (standing still),
 	// the kick of the AI's jumps once their pose is released, the area attack
 	void LateUpdate ()
 	{
@@ -156,6 +156,9 @@ public class Character : GameObj
 		wasIdle = isIdle;
 		if (state >= AIWALK && stateFrame == 1) {
 			hitDone = false;
+		}
+		if (state == AI_GRAB) {
+			vel.x = vel.z = 0;
 		}
 		if (state == AI_GRAB && stateFrame >= 15) {
 			aiGrab ();
@@ -380,7 +383,7 @@ public class Character : GameObj
 		held.transform.eulerAngles = transform.eulerAngles;
 	}
 
-	// --- hits the objects of other teams that the reach covers in front; returns how many
+	// --- hits the objects of other teams in front within reach on the ground (as the AI measures its ranges); returns how many
 	public int hitFront (float reach, float dmg, bool knockDown)
 	{
 		int hits = 0;
@@ -390,7 +393,7 @@ public class Character : GameObj
 				continue;
 			}
 			Vector3 d = t.transform.position - pos;
-			if (d.x * dirX < -0.3f || Mathf.Abs (d.x) > reach || Mathf.Abs (d.z) > 0.8f || Mathf.Abs (d.y) > 1.8f) {
+			if (d.x * dirX < -0.3f || Common.getDist (d.x, d.z) > reach || Mathf.Abs (d.y) > 1.8f) {
 				continue;
 			}
 			if (hurt (t, dmg, knockDown)) {
@@ -423,11 +426,11 @@ public class Character : GameObj
 	}
 
 	// --- one hit on t: hp drops by dmg; it is hurt, knocked down (a heavy hit, a hit in the air or
-	// too many in a row) or dies; its invulnerable frames and a block facing the hit protect it
-	public bool hurt (GameObj t, float dmg, bool knockDown)
+	// too many in a row) or dies; its invulnerable frames and a block facing the hit protect it (a blocked shot just goes)
+	public bool hurt (GameObj t, float dmg, bool knockDown, GameObj shot = null)
 	{
 		Character c = t as Character;
-		int push = t.transform.position.x < pos.x ? -1 : 1;
+		int push = t.transform.position.x < (shot ? shot.pos : pos).x ? -1 : 1;
 		if (c) {
 			if (c.invFrame > Common.FrameCount () || c.state == S_DIE) {
 				return false;
@@ -439,7 +442,9 @@ public class Character : GameObj
 				c.setState (S_BLOCK);
 				c.shakeFrame = 4;
 				c.sendAction ();
-				setState (S_REBOUND);
+				if (!shot) {
+					setState (S_REBOUND);
+				}
 				return false;
 			}
 		}
@@ -480,11 +485,11 @@ public class Character : GameObj
 		return true;
 	}
 
-	// --- the end of AI_GRAB's animation: the target in reach is held, or the AI goes on
+	// --- the end of AI_GRAB's animation (a grab on the spot): the target in reach on the ground (the AIs grab from up to 3) is held, or the AI goes on
 	void aiGrab ()
 	{
 		Character t = targetObj as Character;
-		if (t && t.hp > 0 && t.grabberID == null && !t.isInvFall && t.invFrame <= Common.FrameCount () && Mathf.Abs (t.pos.x - pos.x) < 1.5f && Mathf.Abs (t.pos.z - pos.z) < 0.8f && Mathf.Abs (t.pos.y - pos.y) < 1f) {
+		if (t && t.hp > 0 && t.grabberID == null && !t.isInvFall && t.invFrame <= Common.FrameCount () && Common.getDist (t.pos.x - pos.x, t.pos.z - pos.z) < 3f && Mathf.Abs (t.pos.y - pos.y) < 1f) {
 			t.dropHeld ();
 			t.grabberID = objectID;
 			t.setState (S_GRABBED);
@@ -730,6 +735,9 @@ public class Character : GameObj
 			begin (anim);
 			damage = baseDamage * ratio;
 			vel.x = vel.z = 0;
+			if (isAI) {
+				snapAngle ();
+			}
 		}
 		if (grounded ()) {
 			vel.y = -0.1f;
@@ -805,14 +813,14 @@ public class Character : GameObj
 		}
 	}
 
-	// --- the super: invulnerable, one wide heavy hit; the AI waits a while for the next
+	// --- the super: invulnerable, one wide heavy hit that reaches as far as the AIs use it from; the AI waits a while for the next
 	public void doSuper ()
 	{
 		if (stateFrame == 1) {
 			invFrame = Common.FrameCount () + 40;
 			Common.PlaySound ("super");
 		}
-		groundMove ("super", 15, 40, 3, 3, true);
+		groundMove ("super", 15, 40, 7, 3, true);
 		if (stateFrame == 0 && isAI) {
 			aiSuperFrame = Common.FrameCount () + 300;
 		}
@@ -841,7 +849,7 @@ public class Character : GameObj
 		}
 	}
 
-	// --- the charge released: a rush forward that knocks down
+	// --- the charge released: a rush forward that knocks down; where it is the ball attack, a shot at its end
 	public void doCharge ()
 	{
 		if (stateFrame == 1) {
@@ -857,15 +865,35 @@ public class Character : GameObj
 			if (!hitDone) {
 				hitFront (1.2f, damage, true);
 			}
+		} else if (stateFrame == 20 && item.aiBallAttack == S_CHARGE) {
+			shoot ();
 		} else if (stateFrame >= 30) {
 			finish ();
 		}
 	}
 
-	// --- the gesture: a blast that reaches far in front
+	// --- the gesture: a shot along the facing
 	public void doGesture ()
 	{
-		groundMove ("gesture", 12, 30, 4, 1.5f, false);
+		groundMove ("gesture", 0, 30, 0, 1.5f, false);
+		if (stateFrame == 12) {
+			shoot ();
+		}
+	}
+
+	// --- the ball attack's shot: from the chest along the facing, of this fighter's team, for 40 frames
+	void shoot ()
+	{
+		Fireball shot = new GameObject ("fireball").AddComponent<Fireball> ();
+		shot.transform.position = pos + Vector3.up;
+		if (MapManager.rootRoom) {
+			shot.transform.parent = MapManager.rootRoom.transform;
+		}
+		shot.vel = transform.forward * 0.25f;
+		shot.teamID = teamID;
+		shot.damage = damage;
+		shot.endFrame = 40;
+		shot.shooter = this;
 	}
 
 	public void doAirGesture ()
@@ -876,7 +904,7 @@ public class Character : GameObj
 			grav.y = -0.008f;
 		}
 		if (stateFrame == 10) {
-			hitFront (4, damage, false);
+			shoot ();
 		}
 		if ((stateFrame > 2 && grounded ()) || stateFrame > 150) {
 			finish ();
@@ -1029,7 +1057,7 @@ public class Character : GameObj
 		}
 	}
 
-	// --- holds the grabbed one in front: an AI lifts it or throws it, a human throws it with B
+	// --- holds the grabbed one in front: an AI throws it after a while, a human with B
 	public void doGrab ()
 	{
 		GameObj held = heldObj ();
@@ -1045,7 +1073,7 @@ public class Character : GameObj
 		held.pos = transform.position + new Vector3 (dirX * 0.8f, 0, 0);
 		held.transform.position = held.pos;
 		if (isAI ? stateFrame == 20 : (kPressB == 1 || stateFrame > 60)) {
-			setState (isAI && Common.Rnd (100, this) < 50 ? AI_CARRY : S_THROW);
+			setState (S_THROW);
 			sendAction ();
 		} else if (isHuman && kPressA == 1) {
 			hurt (held, baseDamage * 0.5f, false);

@@ -26,9 +26,9 @@ public class FighterTests
 
 	// --- a fighter from its character view, as the spawners make it; the player's own fighter is
 	// human, in playerList and Player.player, as GameUI spawns it
-	static Player Fighter(float x, bool human, float yaw = 90)
+	static Player Fighter(float x, bool human, float yaw = 90, string view = "charjimothy")
 	{
-		Player p = Scene.View("charjimothy").GetComponent<Player>();
+		Player p = Scene.View(view).GetComponent<Player>();
 		p.transform.position = new Vector3(x, 0, 0);
 		p.transform.eulerAngles = new Vector3(0, yaw, 0);
 		if (human)
@@ -289,5 +289,107 @@ public class FighterTests
 		Scene.Run(1);
 		Assert.True(ai.pos.x < camX - 9);
 		GameUI.is1V1 = false;
+	}
+
+	// --- runs frames until done() or the limit, the AI at (x, 0, z) from the standing player while it is in its AI state
+	static void RunAi(Player ai, float x, float z, System.Func<bool> done, int limit = 1500)
+	{
+		for (int i = 0; i < limit && !done(); i++)
+		{
+			if (ai.state == ai.defaultState)
+				ai.transform.position = ai.pos = Character.player.pos + new Vector3(x, 0, z);
+			Scene.Run(1);
+		}
+	}
+
+	[Fact]
+	public void BallAttackShootsAShotThatHurtsTheFirstEnemyItTouchesAndBossesDodgeIt()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player shooter = Fighter(6, false, -90, "chartrashshooter");
+		Scene.Run(1);
+		shooter.setState(GameObj.AI_TRASHSHOOTER);
+		Fireball shot = null;
+		for (int i = 0; i < 300 && !shot; i++)
+		{
+			Scene.Run(1);
+			shot = Object.FindObjectOfType<Fireball>();
+		}
+		Assert.Equal(GameObj.S_GESTURE, shooter.state);
+		Assert.True(shooter.pos.x - human.pos.x > 3);
+		Assert.Equal(0, shot.teamID);
+		Assert.True(shot.vel.x < 0);
+		Scene.Run(1);
+		Assert.Same(shot, MapManager.getClosestFireball(human));
+		for (int i = 0; i < 40 && shot; i++)
+			Scene.Run(1);
+		Assert.False(shot);
+		Assert.Equal(91, human.hp);
+		Assert.Equal(GameObj.S_HURT, human.state);
+
+		// the human's gesture shoots too; a boss in its path dodges it
+		Object.Destroy(shooter.gameObject);
+		Player boss = Fighter(5, false, -90, "charbrock");
+		Scene.Run(40);
+		boss.setState(GameObj.AI_BROCK);
+		bool dodged = false;
+		for (int i = 0; i < 10 && !dodged; i++)
+		{
+			Place(boss, 5);
+			Place(human, 0);
+			Press(human.keyBtnY);
+			for (int f = 0; f < 45; f++)
+			{
+				Scene.Run(1);
+				dodged |= boss.state == GameObj.AIJUMP && Object.FindObjectOfType<Fireball>();
+			}
+		}
+		Assert.True(dodged);
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void AiBossAttacksLandAtTheDepthAndRangeTheAiChoseThemFrom()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player boss = Fighter(1, false, -90, "charnameless");
+		Scene.Run(1);
+		boss.setState(GameObj.AI_NAMELESS);
+		foreach (int move in new[] { GameObj.S_LOWATTACK, GameObj.S_SUPER })
+		{
+			float x = move == GameObj.S_SUPER ? 3.5f : 0.8f;
+			RunAi(boss, x, 1.5f, () => boss.state == move && boss.stateFrame == 1 && human.state == GameObj.S_STAND && human.invFrame < Common.FrameCount());
+			Assert.Equal(move, boss.state);
+			float hp = human.hp;
+			Scene.Run(20);
+			Assert.True(human.hp < hp);
+			human.hp = 100;
+		}
+		Assert.Empty(PlayerLoop.errors);
+	}
+
+	[Fact]
+	public void AiGrabEndsInAThrowThatSplatsTheHeldFighter()
+	{
+		Fight();
+		Player human = Fighter(0, true);
+		Player boss = Fighter(1, false, -90, "charnameless");
+		Scene.Run(1);
+		boss.setState(GameObj.AI_NAMELESS);
+		human.hp = 1000;
+		for (int i = 0; i < 3; i++)
+		{
+			RunAi(boss, 1, 0, () => boss.state == GameObj.S_GRAB);
+			Assert.Equal(GameObj.S_GRABBED, human.state);
+			float hp = human.hp;
+			RunAi(boss, 1, 0, () => human.state == GameObj.S_FLY, 40);
+			Assert.Equal(GameObj.S_THROW, boss.state);
+			RunAi(boss, 1, 0, () => human.state != GameObj.S_FLY, 120);
+			Assert.Equal(GameObj.S_SPLAT, human.state);
+			Assert.Equal(hp - 28, human.hp);
+		}
+		Assert.Empty(PlayerLoop.errors);
 	}
 }
