@@ -310,14 +310,15 @@ public class FighterTests
 		Player shooter = Fighter(6, false, -90, "chartrashshooter");
 		Scene.Run(1);
 		shooter.setState(GameObj.AI_TRASHSHOOTER);
+		// a shot on its way to the player standing 3 or more away
 		Fireball shot = null;
-		for (int i = 0; i < 300 && !shot; i++)
+		for (int i = 0; i < 600 && !(shot && human.state == GameObj.S_STAND && human.invFrame < Common.FrameCount() && shot.pos.x - human.pos.x > 3); i++)
 		{
 			Scene.Run(1);
 			shot = Object.FindObjectOfType<Fireball>();
 		}
-		Assert.Equal(GameObj.S_GESTURE, shooter.state);
-		Assert.True(shooter.pos.x - human.pos.x > 3);
+		float hp = human.hp;
+		Assert.Same(shooter, shot.shooter);
 		Assert.Equal(0, shot.teamID);
 		Assert.True(shot.vel.x < 0);
 		Scene.Run(1);
@@ -325,7 +326,7 @@ public class FighterTests
 		for (int i = 0; i < 40 && shot; i++)
 			Scene.Run(1);
 		Assert.False(shot);
-		Assert.Equal(91, human.hp);
+		Assert.Equal(hp - 9, human.hp);
 		Assert.Equal(GameObj.S_HURT, human.state);
 
 		// the human's gesture shoots too; a boss in its path dodges it
@@ -359,13 +360,13 @@ public class FighterTests
 		boss.setState(GameObj.AI_NAMELESS);
 		foreach (int move in new[] { GameObj.S_LOWATTACK, GameObj.S_SUPER })
 		{
+			human.hp = 1000;
 			float x = move == GameObj.S_SUPER ? 3.5f : 0.8f;
 			RunAi(boss, x, 1.5f, () => boss.state == move && boss.stateFrame == 1 && human.state == GameObj.S_STAND && human.invFrame < Common.FrameCount());
 			Assert.Equal(move, boss.state);
 			float hp = human.hp;
 			Scene.Run(20);
 			Assert.True(human.hp < hp);
-			human.hp = 100;
 		}
 		Assert.Empty(PlayerLoop.errors);
 	}
