@@ -383,7 +383,7 @@ public class Character : GameObj
 		held.transform.eulerAngles = transform.eulerAngles;
 	}
 
-	// --- hits the objects of other teams in front within reach on the ground (as the AI measures its ranges); returns how many
+	// --- hits the objects of other teams in front (along the facing) within reach on the ground (as the AI measures its ranges); returns how many
 	public int hitFront (float reach, float dmg, bool knockDown)
 	{
 		int hits = 0;
@@ -393,7 +393,7 @@ public class Character : GameObj
 				continue;
 			}
 			Vector3 d = t.transform.position - pos;
-			if (d.x * dirX < -0.3f || Common.getDist (d.x, d.z) > reach || Mathf.Abs (d.y) > 1.8f) {
+			if (Vector3.Dot (d, transform.forward) < -0.3f || Common.getDist (d.x, d.z) > reach || Mathf.Abs (d.y) > 1.8f) {
 				continue;
 			}
 			if (hurt (t, dmg, knockDown)) {
@@ -735,9 +735,6 @@ public class Character : GameObj
 			begin (anim);
 			damage = baseDamage * ratio;
 			vel.x = vel.z = 0;
-			if (isAI) {
-				snapAngle ();
-			}
 		}
 		if (grounded ()) {
 			vel.y = -0.1f;
