@@ -122,10 +122,10 @@ public class MapManager : MonoBehaviour
 		return getClosest (obj, FindObjectsOfType<Character> (), true);
 	}
 
-	// the nearest projectile (a GameObj that is no fighter) of another team
+	// the nearest shot of another team in flight
 	public static GameObj getClosestFireball (GameObj obj)
 	{
-		return getClosest (obj, FindObjectsOfType<GameObj> (), false);
+		return getClosest (obj, FindObjectsOfType<Fireball> (), false);
 	}
 
 	static GameObj getClosest (GameObj obj, GameObj[] list, bool fighters)

@@ -202,11 +202,12 @@ public class WorldTests
 		Fighter ("jacob", 3.5f, 0).setState (GameObj.AIIDLE);
 		Player enemy = Fighter ("macabre", 6, 0);
 		Fighter ("lord", 10, 0);
-		GameObj ownShot = new GameObject ("shot").AddComponent<GameObj> ();
+		GameObj ownShot = new GameObject ("shot").AddComponent<Fireball> ();
 		ownShot.teamID = 1;
-		GameObj fireball = new GameObject ("fireball").AddComponent<GameObj> ();
+		GameObj fireball = new GameObject ("fireball").AddComponent<Fireball> ();
 		fireball.teamID = 0;
 		fireball.transform.position = new Vector3 (8, 0, 0);
+		new GameObject ("droppedshield").AddComponent<GameObj> ().transform.position = new Vector3 (1, 0, 0);
 
 		Assert.Same (enemy, MapManager.getClosestEnemy (me));
 		Assert.Same (ally, MapManager.getClosestEnemy (enemy));
