@@ -13,21 +13,9 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; }
-		public static string gameId { get; private set; }
-		public static bool testMode { get; private set; }
 		// Not part of Unity Ads: how many ads were shown and the placement of the last one, for the host.
 		public static int shownCount { get; private set; }
 		public static string lastPlacementId { get; private set; }
-
-		public static bool isShowing { get { return false; } }
-
-		public static void Initialize(string gameId, bool testMode = false)
-		{
-			Advertisement.gameId = gameId;
-			Advertisement.testMode = testMode;
-			isInitialized = true;
-		}
 
 		public static bool IsReady()
 		{
@@ -37,21 +25,6 @@ namespace UnityEngine.Advertisements
 		public static bool IsReady(string placementId)
 		{
 			return true;
-		}
-
-		public static void Show()
-		{
-			Show(null, null);
-		}
-
-		public static void Show(string placementId)
-		{
-			Show(placementId, null);
-		}
-
-		public static void Show(ShowOptions options)
-		{
-			Show(null, options);
 		}
 
 		public static void Show(string placementId, ShowOptions options)

@@ -14,12 +14,9 @@ public struct PhotonMessageInfo
 
 public enum CloudRegionCode { eu, us, asia, jp, none }
 
-public enum ReceiverGroup { Others, All, MasterClient }
-
 public class RaiseEventOptions
 {
 	public static readonly RaiseEventOptions Default = new RaiseEventOptions();
-	public ReceiverGroup Receivers;
 }
 
 public class RoomOptions
@@ -41,8 +38,6 @@ public class Room
 		this.playerCount = playerCount;
 		this.maxPlayers = maxPlayers;
 	}
-
-	internal bool isFull { get { return maxPlayers > 0 && playerCount >= maxPlayers; } }
 }
 
 public static class PhotonNetwork
@@ -65,8 +60,6 @@ public static class PhotonNetwork
 	public static CloudRegionCode region { get; private set; }
 	public static Room room { get; private set; }
 	public static bool inRoom { get { return room != null; } }
-	// Once connected, the client waits in the lobby whenever it is not in a room.
-	public static bool insideLobby { get { return connected && room == null; } }
 	public static bool isMasterClient { get { return room != null && room.createdHere; } }
 	static PhotonNetwork()
 	{
@@ -114,28 +107,6 @@ public static class PhotonNetwork
 		Room created = AddRoom(roomName, 0, roomOptions == null ? 0 : roomOptions.MaxPlayers);
 		created.createdHere = true;
 		Enter(created);
-		return true;
-	}
-
-	public static bool JoinRoom(string roomName)
-	{
-		if (!connected || room != null)
-			return false;
-		Room found = rooms.Find(r => r.name == roomName);
-		if (found == null || found.isFull)
-			return false;
-		Enter(found);
-		return true;
-	}
-
-	public static bool JoinRandomRoom()
-	{
-		if (!connected || room != null)
-			return false;
-		Room found = rooms.Find(r => !r.isFull);
-		if (found == null)
-			return false;
-		Enter(found);
 		return true;
 	}
 

@@ -28,17 +28,16 @@ namespace UnityEngine.Purchasing.Extension
 namespace UnityEngine.Purchasing
 {
 	public enum AndroidStore { NotSpecified, GooglePlay }
-	public enum FakeStoreUIMode { Default, StandardUser, DeveloperUser }
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum FakeStoreUIMode { Default }
+	public enum ProductType { Consumable, NonConsumable }
+	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
 		void OnInitializeFailed(InitializationFailureReason error);
-		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
 	}
 
@@ -86,7 +85,6 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public string receipt { get; private set; }
 		public bool availableToPurchase { get; private set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
 		public Product(ProductDefinition definition, string receipt = null, bool availableToPurchase = true)
 		{
