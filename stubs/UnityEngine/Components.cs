@@ -38,8 +38,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; } = new Vector3(0, 1, 0);
 		public float height { get; set; } = 2;
 		public float radius { get; set; } = 0.5f;
-		public float slopeLimit { get; set; } = 45;
-		public float stepOffset { get; set; } = 0.3f;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 		public override Bounds bounds
@@ -75,26 +73,19 @@ namespace UnityEngine
 			velocity = motion / Time.deltaTime;
 			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime + Vector3.down * 0.1f); return isGrounded; }
 	}
 
-	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	[Flags] public enum CollisionFlags { None = 0, Below = 4 }
 
 	// No simulation: the values are kept.
 	public class Rigidbody : Component
 	{
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
-		public float mass { get; set; } = 1;
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
 	}
 
 	public static class Physics
 	{
-		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 		internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		internal static List<Collider> Colliders()
@@ -139,27 +130,11 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
-		public int sortingOrder { get; set; }
 	}
 	public class MeshRenderer : Renderer { }
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView { get; set; } = 60;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5;
-		public float depth { get; set; }
-		public Color backgroundColor { get; set; } = Color.black;
-		// The first active, enabled camera tagged MainCamera, else any.
-		public static Camera main
-		{
-			get
-			{
-				var cams = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToList();
-				return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
-			}
-		}
 	}
 
 	public class AnimationState
@@ -167,22 +142,15 @@ namespace UnityEngine
 		internal double startedAt;
 		public string name { get; internal set; }
 		public float speed { get; set; } = 1;
-		public float length { get; set; } = 1;
-		public float weight { get; set; } = 1;
-		public WrapMode wrapMode { get; set; }
 		// Time since the clip was played, scaled by speed.
 		public float time { get => (float)((Time.timeAsDouble - startedAt) * speed); set => startedAt = Time.timeAsDouble - (speed == 0 ? 0 : value / speed); }
 	}
-
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	// Records the clip playing: playingClip is its name (null when stopped). A clip plays until Stop or another clip.
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public string playingClip { get; private set; }
-		public WrapMode wrapMode { get; set; }
-		public bool playAutomatically { get; set; } = true;
 
 		public AnimationState this[string name]
 		{
@@ -199,31 +167,17 @@ namespace UnityEngine
 			playingClip = name;
 			return true;
 		}
-		public bool Play() => playingClip != null && Play(playingClip);
-		public void CrossFade(string name) => Play(name);
-		public void CrossFade(string name, float fadeLength) => Play(name);
-		public void Stop() => playingClip = null;
-		public void Stop(string name) { if (playingClip == name) playingClip = null; }
 		public bool IsPlaying(string name) => playingClip == name;
-		public bool isPlaying => playingClip != null;
-		public int GetClipCount() => states.Count;
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 		public bool isPlaying { get; private set; }
-		public bool mute { get; set; }
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
-		public void UnPause() => isPlaying = true;
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		internal override void OnActivate() { if (playOnAwake && clip != null) isPlaying = true; }
 		internal override void OnDeactivate() => isPlaying = false;
 	}
@@ -236,22 +190,12 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
-		public bool isStopped => !IsAlive(false);
-		public void Play() => Play(true);
 		public void Play(bool withChildren)
 		{
 			isPlaying = true;
 			startedAt = Time.timeAsDouble;
 			if (withChildren) foreach (var p in Children()) p.Play(false);
 		}
-		public void Stop() => Stop(true);
-		public void Stop(bool withChildren)
-		{
-			isPlaying = false;
-			if (withChildren) foreach (var p in Children()) p.Stop(false);
-		}
-		public void Clear() { }
-		public bool IsAlive() => IsAlive(true);
 		public bool IsAlive(bool withChildren)
 		{
 			if (isPlaying && (loop || Time.timeAsDouble - startedAt < duration - 1e-6)) return true;

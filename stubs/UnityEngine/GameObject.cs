@@ -20,14 +20,8 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool activeSelf => activeSelfField;
 		public bool activeInHierarchy => activeSelfField && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
-		public bool isStatic { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, buildingAsset == 0, false) { }
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool inScene, bool noTransform)
 		{
 			this.name = name;
@@ -35,8 +29,6 @@ namespace UnityEngine
 			if (!noTransform) { transform = new Transform { gameObject = this }; components.Add(transform); }
 			if (inScene) SceneState.objects.Add(this);
 		}
-
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
@@ -71,7 +63,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 		public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) { var all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : default; }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -84,11 +75,6 @@ namespace UnityEngine
 			if (!includeInactive && !go.activeInHierarchy) return;
 			list.AddRange(go.components.OfType<T>());
 			foreach (var child in go.transform.children) Collect(child.gameObject, includeInactive, list);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parentT) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default;
 		}
 
 		public void SetActive(bool value)
@@ -111,18 +97,6 @@ namespace UnityEngine
 			foreach (var child in transform.children.ToArray()) child.gameObject.Propagate(nowActive, false);
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (var c in components.ToArray())
-				if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) Messages.Send(mb, methodName, value, true);
-		}
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			SendMessage(methodName, value);
-			foreach (var child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
-		}
-
 		// Finds an active scene object by name, or by path "a/b" (a leading '/' means from a root).
 		public static GameObject Find(string name)
 		{
@@ -137,9 +111,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => SceneState.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
 
 	public class Component : Object
@@ -148,18 +119,10 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public bool CompareTag(string tag) => gameObject.tag == tag;
 
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
-		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
-		public void BroadcastMessage(string methodName, object value = null) => gameObject.BroadcastMessage(methodName, value);
 
 		// Hooks for the stand-in's own components (they get no script messages).
 		internal virtual void OnActivate() { }
@@ -182,13 +145,11 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public static void print(object message) => Debug.Log(message);
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -199,17 +160,9 @@ namespace UnityEngine
 			var args = m.GetParameters().Length == 1 ? new[] { value } : null;
 			return Coroutines.Start(this, (IEnumerator)m.Invoke(this, args), methodName);
 		}
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c.owner == this && c.routine == routine);
-		public void StopCoroutine(string methodName) => Coroutines.Stop(c => c.owner == this && c.methodName == methodName);
 		public void StopAllCoroutines() => Coroutines.Stop(c => c.owner == this);
 
-		public void Invoke(string methodName, float time) => SceneState.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, rate = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => SceneState.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time, rate = repeatRate });
-		public void CancelInvoke() => SceneState.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => SceneState.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => SceneState.invokes.Exists(i => i.owner == this);
-		public bool IsInvoking(string methodName) => SceneState.invokes.Exists(i => i.owner == this && i.method == methodName);
 	}
 
 	class Invocation { internal MonoBehaviour owner; internal string method; internal double due; internal float rate; }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 
 namespace UnityEngine
@@ -164,7 +163,6 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static readonly Stopwatch clock = Stopwatch.StartNew();
 		internal static double timeAsDouble, unscaled;
 		internal static bool inFixedStep;
 		internal static int fixedStep;
@@ -173,12 +171,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		// Inside FixedUpdate deltaTime is the fixed step, as in Unity.
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : 0.02f * scale;
-		public static float unscaledDeltaTime => 0.02f;
 		public static float time => (float)timeAsDouble;
-		public static float fixedTime => (float)timeAsDouble;
-		public static float unscaledTime => (float)unscaled;
-		public static float timeSinceLevelLoad => (float)timeAsDouble;
-		public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 		public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
 		public static int frameCount { get; private set; }
 
@@ -211,26 +204,11 @@ namespace UnityEngine
 		public bool MoveNext() => keepWaiting;
 		public virtual void Reset() { }
 	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => !predicate();
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
-	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal Func<bool> doneCheck = () => true;
 		public bool isDone => doneCheck();
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction

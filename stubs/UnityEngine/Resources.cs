@@ -30,8 +30,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 		static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type type)
 		{
 			if (cache.TryGetValue((path, type), out var hit) && hit) return hit;
@@ -66,9 +64,6 @@ namespace UnityEngine
 					if (File.Exists(file + ext)) return new AudioClip { name = Path.GetFileName(path) };
 			return null;
 		}
-
-		public static void UnloadAsset(Object asset) { }
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 
 	static class ViewLoader
@@ -223,17 +218,11 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this(new byte[0]) { }
-		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
 		internal TextAsset(byte[] data) { this.data = data; }
-		public string text => new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd();
-		public byte[] bytes => data;
-		public override string ToString() => text;
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
 	}
 
 	public class Texture : Object
@@ -247,7 +236,6 @@ namespace UnityEngine
 	{
 		byte[] png;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
 		public bool LoadImage(byte[] data)
 		{
@@ -257,7 +245,6 @@ namespace UnityEngine
 			height = BigEndian(data, 20);
 			return true;
 		}
-		public void Apply() { }
 
 		public byte[] EncodeToPNG() => png ?? MakePng(width, height);
 
@@ -299,14 +286,11 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
 	}
 }

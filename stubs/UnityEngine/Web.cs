@@ -77,9 +77,7 @@ namespace UnityEngine
 		public WWW(string url) { this.url = url; fetch = new WebFetch(url); }
 		public string url { get; }
 		public bool isDone => fetch.isDone;
-		public float progress => isDone ? 1 : 0;
 		public override bool keepWaiting => !isDone;
-		public string error => isDone ? fetch.error : null;
 		public byte[] bytes => isDone ? fetch.data : new byte[0];
 		public string text => isDone ? fetch.Text() : "";
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
@@ -91,9 +89,7 @@ namespace UnityEngine
 		public class DownloadHandler
 		{
 			internal WebFetch fetch;
-			public byte[] data => fetch != null && fetch.isDone ? fetch.data : null;
 			public string text => fetch != null && fetch.isDone ? fetch.Text() : null;
-			public bool isDone => fetch != null && fetch.isDone;
 		}
 		public class DownloadHandlerBuffer : DownloadHandler { }
 
@@ -113,14 +109,10 @@ namespace UnityEngine
 			public string url { get; set; }
 			public string method { get; set; }
 			public DownloadHandler downloadHandler { get; set; }
-			public int timeout { get; set; }
 			public bool isDone => fetch != null && fetch.isDone;
 			public bool isNetworkError => isDone && (fetch.networkError || fetch.status >= 400);
 			public bool isError => isNetworkError;
-			public bool isHttpError => isDone && fetch.status >= 400;
 			public string error => isDone ? fetch.error : null;
-			public long responseCode => isDone ? fetch.status : 0;
-			public float downloadProgress => isDone ? 1 : 0;
 
 			public UnityWebRequestAsyncOperation SendWebRequest()
 			{
@@ -129,7 +121,6 @@ namespace UnityEngine
 				return new UnityWebRequestAsyncOperation { webRequest = this, doneCheck = () => fetch.isDone };
 			}
 			public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-			public void Abort() { }
 			public void Dispose() { }
 		}
 	}
