@@ -10,7 +10,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelfField = true, inScene, keepOnLoad;
+		internal bool activeSelfField = true, inScene;
 		// While Resources builds a prefab asset, new objects stay out of the scene.
 		internal static int buildingAsset;
 

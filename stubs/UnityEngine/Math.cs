@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 5: vectors, quaternions, Mathf, Rect, Bounds, Color, Random).
+// Stand-in for the Unity engine (part 5: vectors, quaternions, Mathf, Rect, Bounds, Color).
 using System;
 using System.Globalization;
 

@@ -32,11 +32,8 @@ namespace UnityEngine
 			if (t <= 0) SceneState.pendingDestroy.Add(obj);
 			else SceneState.delayedDestroy.Add((obj, Time.timeAsDouble + t));
 		}
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			var go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-		}
+		// No scene is ever unloaded here, so every object already outlives the scene.
+		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) { var all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }

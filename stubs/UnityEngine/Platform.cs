@@ -14,30 +14,21 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
 	}
 
-	// Input state is set by the host: SetKey, mousePosition, touchCount.
+	// Input state is set by the host: SetKey.
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
-		static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
-		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get; set; }
 
-		// A key that goes down reads as GetKeyDown during the next frame (the one PlayerLoop.Frame runs next).
 		public static void SetKey(KeyCode key, bool down)
 		{
-			int frame = Time.frameCount + 1;
-			if (down && held.Add(key)) downFrame[key] = frame;
-			if (!down && held.Remove(key)) upFrame[key] = frame;
+			if (down) held.Add(key); else held.Remove(key);
 		}
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 
 		internal static void Reset()
 		{
-			held.Clear(); downFrame.Clear(); upFrame.Clear(); buttons.Clear();
-			mousePosition = Vector3.zero;
-			touchCount = 0;
+			held.Clear();
 		}
 	}
 

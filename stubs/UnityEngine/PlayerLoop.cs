@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 3: the scene, frames, time, coroutines, scene loading).
+// Stand-in for the Unity engine (part 3: the scene, frames, time, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -163,7 +163,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double timeAsDouble, unscaled;
+		internal static double timeAsDouble;
 		internal static bool inFixedStep;
 		internal static int fixedStep;
 		static float scale = 1;
@@ -178,13 +178,12 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			frameCount++;
-			unscaled += 0.02;
 			timeAsDouble += 0.02f * scale;
 		}
 
 		internal static void Reset()
 		{
-			timeAsDouble = unscaled = 0;
+			timeAsDouble = 0;
 			frameCount = fixedStep = 0;
 			scale = 1;
 			fixedDeltaTime = 0.02f;
