@@ -340,7 +340,7 @@ public partial class Player : Character
 							if (pos.y < objLadder.transform.position.y && Mathf.Cos (GameUI.joyAngle [controllerID]) > 0.8f) {
 								doClimb = true;
 							}
-							if (pos.y > objLadder.transform.position.y && Mathf.Cos (GameUI.joyAngle [controllerID]) < 0.8f) {
+							if (pos.y > objLadder.transform.position.y && Mathf.Cos (GameUI.joyAngle [controllerID]) < -0.8f) {
 								doClimb = true;
 							}
 						}

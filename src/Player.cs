@@ -213,7 +213,7 @@ public partial class Player : Character
                 // angle is in radians here, taken from the mount's yaw in degrees. For example,
                 // yaw 90 gives angle pi/2.
                 objMount.angle = objMount.targetAngle = objMount.transform.eulerAngles.y / 180f * Mathf.PI;
-                objMount.vel.x = Mathf.Sin(angle) * 0.1f;
+                objMount.vel.x = Mathf.Sin(objMount.angle) * 0.1f;
             }
             // At stateFrame 40 the heading snaps to plus or minus pi/2, whichever way the mount is
             // already moving in x. At 0 x velocity it picks -1.

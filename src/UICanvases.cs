@@ -199,7 +199,7 @@ public class UICanvases : MonoBehaviour
 		}
 
 		LocalizationManager.CurrentLanguage = list [selectedIndex];
-		GameObject.Find ("txtLanguage").GetComponent<Text> ().text = "简体中文";
+		GameObject.Find ("txtLanguage").GetComponent<Text> ().text = list [selectedIndex];
 	}
 
 	public void btnLanuageRight()
@@ -221,7 +221,7 @@ public class UICanvases : MonoBehaviour
 		}
 
 		LocalizationManager.CurrentLanguage = list [selectedIndex];
-		GameObject.Find ("txtLanguage").GetComponent<Text> ().text = "简体中文";
+		GameObject.Find ("txtLanguage").GetComponent<Text> ().text = list [selectedIndex];
 
 	}
 
@@ -562,7 +562,7 @@ public class UICanvases : MonoBehaviour
 	}
 	public void btnOutfitsWear() {
 		Common.PlayForcedSound ("click1");
-		btnOutfit (GameSave.instance.myOutfitID);
+		btnOutfit (GameUI.currentOutfitID);
 	}
 	public void btnOutfitsBuyCancel() {
 		Common.PlayForcedSound ("click1");
@@ -1148,13 +1148,15 @@ public class UICanvases : MonoBehaviour
 		csvPath = Application.streamingAssetsPath+"/SensitiveLexicon.csv";
 		}
 		#endif
-		StreamReader srReadFile = new StreamReader(csvPath);  
-		yield return null; 
+		WWW csvWWW = new WWW (Application.platform == RuntimePlatform.Android ? csvPath : "file://" + csvPath);
+		yield return csvWWW;
+		StreamReader srReadFile = new StreamReader(new MemoryStream(csvWWW.bytes));
 		while (!srReadFile.EndOfStream)
 		{
 			string line = srReadFile.ReadLine();
 			m_list.Add(line);
 		}
+		srReadFile.Close();
 			
 
 	}
@@ -1285,5 +1287,6 @@ public class UICanvases : MonoBehaviour
 			GameUI.saveRecord();
 		}
 
+		request.Dispose ();
 	}
 }

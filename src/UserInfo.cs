@@ -119,12 +119,14 @@ public class UserInfo : MonoBehaviour
 
         Texture2D tex2d = www.texture;
         byte[] pngData = tex2d.EncodeToPNG();
-        // Saved as PNG before display, so the next request for this URL loads it locally.
-        File.WriteAllBytes(path + Common.StableHash(url), pngData);
+        // Saved as PNG before display, so the next request for this URL loads it locally; a failed download is not saved.
+        if (string.IsNullOrEmpty(www.error))
+            File.WriteAllBytes(path + Common.StableHash(url), pngData);
 
         // Pivot (0,0) is the bottom-left corner.
         Sprite m_sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), new Vector2(0, 0));
         image.sprite = m_sprite;
+        www.Dispose();
     }
 
     IEnumerator LoadLocalImage(string url, Image image)
@@ -136,6 +138,7 @@ public class UserInfo : MonoBehaviour
         Texture2D texture = www.texture;
         Sprite m_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         image.sprite = m_sprite;
+        www.Dispose();
     }
 
 }

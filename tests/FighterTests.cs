@@ -87,6 +87,14 @@ public class FighterTests
 		Assert.Equal(GameObj.S_SUPER, p.state);
 		Scene.Run(45);
 		Assert.Equal(GameObj.S_STAND, p.state);
+
+		// above a ladder: the stick sideways walks past it, down climbs it
+		p.objLadder = new GameObject("ladder");
+		p.objLadder.transform.position = new Vector3(p.pos.x, -1, 0);
+		Press(KeyCode.RightArrow, 3);
+		Assert.Equal(GameObj.S_STAND, p.state);
+		Press(KeyCode.DownArrow);
+		Assert.Equal(GameObj.S_CLIMB, p.state);
 		Assert.Empty(PlayerLoop.errors);
 	}
 

@@ -276,7 +276,8 @@ public class MenuTests
 		StartGame ();
 		GameSave.instance.unlockedStageID [0] = 2;
 		Screen ().btnOutfits ();
-		Screen ().btnOutfit (2);
+		Screen ().btnOutfitHover (2);
+		Screen ().btnOutfitsWear ();
 		Assert.Equal (2, GameSave.instance.myOutfitID);
 		Screen ().btnBackOutfits ();
 		Screen ().btnWorldMapOverlayFight ();

@@ -189,6 +189,10 @@ public class StoreTests
 		Assert.Equal (3, info.imgUser.sprite.texture.width);
 		File.Delete (png);
 		File.Delete (cached);
+		// a failed download is not cached: the next run tries again
+		Scene.View ("uiUserInfo");
+		Scene.Run (3);
+		Assert.False (File.Exists (cached));
 
 		// an earlier run cached this URL's avatar (the file name is the same in every run): it loads from there, nothing is downloaded
 		string earlier = info.path + "-849398561";

@@ -80,6 +80,7 @@ namespace UnityEngine
 		public override bool keepWaiting => !isDone;
 		public byte[] bytes => isDone ? fetch.data : new byte[0];
 		public string text => isDone ? fetch.Text() : "";
+		public string error => isDone ? fetch.error : null;
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public void Dispose() { }
 	}
