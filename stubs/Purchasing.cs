@@ -30,8 +30,8 @@ namespace UnityEngine.Purchasing
 	public enum AndroidStore { NotSpecified, GooglePlay }
 	public enum FakeStoreUIMode { Default }
 	public enum ProductType { Consumable, NonConsumable }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction }
+	public enum InitializationFailureReason { NoProductsAvailable }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined, DuplicateTransaction }
 	public enum PurchaseProcessingResult { Complete }
 
 	public interface IStoreListener

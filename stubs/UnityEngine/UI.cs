@@ -50,7 +50,6 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { }
 	public interface IDragHandler : IEventSystemHandler { }
 	public interface IEndDragHandler : IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { }
 
 	public class UIBehaviour : MonoBehaviour
 	{
@@ -103,7 +102,7 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 	}
 
