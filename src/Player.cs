@@ -11,16 +11,16 @@ public partial class Player : Character
     /// </summary>
     private void doAI()
     {
-        // dist is only the z gap to the target, not a full distance. Every "dist < 2f" test below
+        // depthGap is only the z gap to the target, not a full distance. Every "depthGap < 2f" test below
         // therefore means "within 2 units in depth" and says nothing about x or y. With no target,
-        // dist stays 0 and would pass those tests, so each state that uses it checks targetObj
+        // depthGap stays 0 and would pass those tests, so each state that uses it checks targetObj
         // first.
-        float dist = 0f;
+        float depthGap = 0f;
         if (targetObj)
         {
-            dist = Mathf.Abs(targetObj.pos.z - pos.z);
+            depthGap = Mathf.Abs(targetObj.pos.z - pos.z);
         }
-        // The game-over freeze comes after dist is measured but before retargeting. Once the game
+        // The game-over freeze comes after depthGap is measured but before retargeting. Once the game
         // is over, no state logic runs: velocity is zeroed and the current animation is held at
         // speed 0 every frame.
         if (GameUI.state == GameUI.ST_GAMEOVER)
@@ -73,7 +73,7 @@ public partial class Player : Character
             {
                 transform.eulerAngles = new Vector3(0f, 135f, 0f);
             }
-            Vector3 position = MyCamera.getInstance().transform.position;
+            Vector3 cameraPos = MyCamera.getInstance().transform.position;
             // These are the half-sizes of the box around the fighter that a player must enter to
             // start the entrance. Platformer levels use 7 by 7 by 2 (x, y, z); other levels use 5
             // by 7 by 8.
@@ -96,7 +96,7 @@ public partial class Player : Character
                 // player's own position. z is the player's own depth. All of these must hold: the
                 // UI has run more than 10 frames, this state more than 5, the player shares
                 // camBound, and the player freeze has ended.
-                if (playerObj && GameUI.stateFrame > 10 && (stateFrame > 5) && (camBound == playerObj.camBound) && Mathf.Abs(position.x - pos.x) < introShowDistX && Mathf.Abs((position.y - 15f) - pos.y) < introShowDistY && Mathf.Abs(playerObj.pos.z - pos.z) < introShowDistZ && GameUI.freezePlayerFrame < Common.FrameCount() && (endFrame == 0))
+                if (playerObj && GameUI.stateFrame > 10 && (stateFrame > 5) && (camBound == playerObj.camBound) && Mathf.Abs(cameraPos.x - pos.x) < introShowDistX && Mathf.Abs((cameraPos.y - 15f) - pos.y) < introShowDistY && Mathf.Abs(playerObj.pos.z - pos.z) < introShowDistZ && GameUI.freezePlayerFrame < Common.FrameCount() && (endFrame == 0))
                 {
                     // The countdown is armed only once, while endFrame is still 0. It lasts
                     // idleTime seconds at 30 frames each, so idleTime 2 gives 60 frames.
@@ -265,7 +265,7 @@ public partial class Player : Character
             }
             // The rider's local position is pinned to zero every frame, so it stays exactly at its
             // parent's origin.
-            base.transform.localPosition = Vector3.zero;
+            transform.localPosition = Vector3.zero;
             // dirX follows the mount's x velocity. At exactly 0 it keeps its previous value.
             if (objMount.vel.x > 0)
             {
@@ -399,7 +399,7 @@ public partial class Player : Character
                 grav.y = (item.jumpGravY * GameUI.aiJumpSpeedRatio) * GameUI.aiJumpSpeedRatio;
                 vel.y = item.jumpVelY * GameUI.aiJumpSpeedRatio;
                 // Facing decides the direction: a yaw below 180 degrees means +x, otherwise -x.
-                dirX = base.transform.eulerAngles.y < 180f ? 1 : -1;
+                dirX = transform.eulerAngles.y < 180f ? 1 : -1;
                 // The forward jump sets x speed only. A plain AIJUMP keeps whatever vel.x and
                 // vel.z a caller set just after switching to it, because this setup only writes
                 // vel.y.
@@ -570,7 +570,6 @@ public partial class Player : Character
             {
                 sendAction();
             }
-            GameObj heldObj = objHold;
             Vector3 carrierPos = transform.position;
             Vector3 liftOffset = Vector3.up * 2.2f;
             Vector3 localScale = transform.localScale;
@@ -578,7 +577,7 @@ public partial class Player : Character
             // scale of 1.5 lifts it 3.3 units.
             Vector3 carryPos = carrierPos + ((liftOffset * localScale.y));
             objHold.transform.position = carryPos;
-            heldObj.pos = carryPos;
+            objHold.pos = carryPos;
             // The held object is turned to match the carrier every frame.
             objHold.transform.eulerAngles = transform.eulerAngles;
             // Vertical speed is cleared while grounded, so the carry gravity does not build up.
@@ -595,7 +594,7 @@ public partial class Player : Character
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
                 // The approach angle is the direct bearing shifted by -1 radian plus Rnd(2f), so
                 // the carrier comes in at an angle rather than head-on.
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 0.8f;
                 targetDist = 5 + Common.Rnd(3);
                 // On a roll below 40 it heads for a spot just inside attack range, mostly along x.
@@ -679,7 +678,7 @@ public partial class Player : Character
             // The facing always points at the target itself, not at the walk point, so the fighter
             // sidesteps while still facing its foe.
             angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-            base.transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
+            transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
             // Decisions are made only on grounded frames where stateFrame divided by thinkInterval
             // leaves 1. A thinkInterval of 1 leaves 0 every time, so it would mean no decisions at
             // all.
@@ -691,11 +690,11 @@ public partial class Player : Character
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
                     GameObj closestFireball = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
                     // Throw: the target is within 5 in height and not more than 2 above the
                     // carrier, and 2 to 5 away on the ground plane, with a roll below 30.
-                    if ((dist3 < 5f) && (targetObj.pos.y < (pos.y + 2f)) && ((dist2 > 2f) && (dist2 < 5f)) && (Common.Rnd(100, this) < 30))
+                    if ((heightGap < 5f) && (targetObj.pos.y < (pos.y + 2f)) && ((groundDist > 2f) && (groundDist < 5f)) && (Common.Rnd(100, this) < 30))
                     {
                         setState(S_THROW);
                         sendAction();
@@ -745,7 +744,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 0.8f;
                 targetDist = 4 + Common.Rnd(3);
                 // Platformer levels keep walkers closer: 2 plus Rnd(2).
@@ -853,8 +852,8 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    // Both attacks need the target within 2 in depth (dist) and 2.5 in height.
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    // Both attacks need the target within 2 in depth (depthGap) and 2.5 in height.
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         // The basic attack also needs the target within aiAttackRange on x and z,
                         // and a roll below item.aiAttackPercent. snapAngle runs before setState so
@@ -963,7 +962,7 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         // It only attacks once 60 frames have passed since the target was last
                         // hurt, so it does not chain hits on a target that is still reeling.
@@ -1030,7 +1029,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 0.8f;
                 targetDist = 4 + Common.Rnd(3);
                 if (isPlatformer)
@@ -1120,7 +1119,7 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if ((Mathf.Abs(targetObj.pos.x - pos.x) < item.aiAttackRange.x) && (Mathf.Abs(targetObj.pos.z - pos.z) < item.aiAttackRange.z) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
@@ -1184,7 +1183,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 0.8f;
                 targetDist = 5 + Common.Rnd(3);
                 if (isPlatformer)
@@ -1274,7 +1273,7 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if ((Mathf.Abs(targetObj.pos.x - pos.x) < item.aiAttackRange.x) && (Mathf.Abs(targetObj.pos.z - pos.z) < item.aiAttackRange.z) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
@@ -1283,19 +1282,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        // dist22 is a full 3D distance, unlike the separate x and z range tests
+                        // fullDist is a full 3D distance, unlike the separate x and z range tests
                         // used for the basic attack.
-                        float dist22 = Common.getDist3(pos, targetObj.pos);
+                        float fullDist = Common.getDist3(pos, targetObj.pos);
                         // The shot needs 3 to 8 units of 3D distance, so it is never used
                         // point-blank. The chance comes from item.aiShootPercent.
-                        if ((dist22 > 3f) && (dist22 < 8f) && (Common.Rnd(100, this) < item.aiShootPercent))
+                        if ((fullDist > 3f) && (fullDist < 8f) && (Common.Rnd(100, this) < item.aiShootPercent))
                         {
                             snapAngle();
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist22 < 4f) && (Common.Rnd(100, this) < 3))
+                        if ((fullDist < 4f) && (Common.Rnd(100, this) < 3))
                         {
                             snapAngle();
                             setState(item.aiCreativeAttack);
@@ -1339,7 +1338,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(3);
                 doAnim(walkAnim, 0.8f);
@@ -1406,8 +1405,8 @@ public partial class Player : Character
                     // For example, one at x 9 moving -0.5 per frame gives 7.5. If that is within 4
                     // of this fighter in x, and the projectile is within 2 in height and depth, it
                     // jumps on a roll below 40.
-                    GameObj closestFireball2 = MapManager.getClosestFireball(this);
-                    if (closestFireball2 && ((Mathf.Abs((closestFireball2.pos.x + (closestFireball2.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball2.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball2.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -1432,7 +1431,7 @@ public partial class Player : Character
                     }
                     // Everything below needs the target within 2 in depth and 2.5 in height. The
                     // choices are tried in order, so later ones run only when earlier rolls miss.
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         // A wake counter is allowed only on the frame wakeFrame and the 2 after
                         // it. The chance comes from item.aiWakePercent.
@@ -1514,7 +1513,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -1577,8 +1576,8 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball3 = MapManager.getClosestFireball(this);
-                    if (closestFireball3 && ((Mathf.Abs((closestFireball3.pos.x + (closestFireball3.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball3.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball3.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -1595,7 +1594,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         // The wake counter reach here is a fixed 2.5 in x, not
                         // item.aiAttackRange.x.
@@ -1658,7 +1657,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 3 + Common.Rnd(5);
                 doAnim(walkAnim, 0.8f);
@@ -1723,8 +1722,8 @@ public partial class Player : Character
                 {
                     // First dodge: a jump toward the target, as in the other bosses, on a roll
                     // below 40.
-                    GameObj closestFireball4 = MapManager.getClosestFireball(this);
-                    if (closestFireball4 && ((Mathf.Abs((closestFireball4.pos.x + (closestFireball4.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball4.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball4.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -1738,7 +1737,7 @@ public partial class Player : Character
                     // Second dodge, for projectiles predicted within 3 rather than 4: a
                     // straight-up jump with x speed cleared, on a roll below 80. It is reached
                     // only when the first roll fails.
-                    if (closestFireball4 && ((Mathf.Abs((closestFireball4.pos.x + (closestFireball4.vel.x * 3f)) - pos.x) < 3f) && (Mathf.Abs(closestFireball4.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball4.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 80)))
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 3f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 80)))
                     {
                         setState(AIJUMP);
                         vel.x = 0f;
@@ -1746,14 +1745,14 @@ public partial class Player : Character
                         return;
                     }
                     // Anti-air: the target is about 3 units above (within 2 of pos.y + 3), within
-                    // 4 in x and 2 in depth. This check does not need dist below 2.
+                    // 4 in x and 2 in depth. This check does not need depthGap below 2.
                     if ((Mathf.Abs(targetObj.pos.x - pos.x) < 4f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 25))
                     {
                         setState(item.aiAntiAir);
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if (((wakeFrame + 2) >= Common.FrameCount()) && (Mathf.Abs(targetObj.pos.x - pos.x) < 2.5f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                         {
@@ -1828,7 +1827,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 5 + Common.Rnd(6);
                 doAnim(walkAnim, 0.8f);
@@ -1892,8 +1891,8 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball5 = MapManager.getClosestFireball(this);
-                    if ((closestFireball5 && ((Mathf.Abs((closestFireball5.pos.x + (closestFireball5.vel.x * 3f)) - pos.x) < 4f))) && ((Mathf.Abs(closestFireball5.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball5.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if ((closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f))) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -1910,7 +1909,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if (((wakeFrame + 2) >= Common.FrameCount()) && (Mathf.Abs(targetObj.pos.x - pos.x) < 2.5f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                         {
@@ -1975,7 +1974,7 @@ public partial class Player : Character
             // The 10 invulnerable frames are renewed every frame of the wait.
             invFrame = Common.FrameCount() + 10;
             // The yaw is held at 210 degrees while waiting.
-            base.transform.eulerAngles = new Vector3(0f, 210f, 0f);
+            transform.eulerAngles = new Vector3(0f, 210f, 0f);
             // With no linked object there is nothing to stage, so it goes straight to the active
             // state.
             if (objLink.Length <= 0)
@@ -2001,7 +2000,7 @@ public partial class Player : Character
         if (state == AI_EAGLEINTRO)
         {
             invFrame = Common.FrameCount() + 10;
-            base.transform.eulerAngles = new Vector3(0f, 210f, 0f);
+            transform.eulerAngles = new Vector3(0f, 210f, 0f);
             // This state requires objLink[0] to carry a GameObj. An empty objLink throws here,
             // because it is indexed before any check.
             GameObj objHold = objLink[0].GetComponent<GameObj>();
@@ -2048,7 +2047,7 @@ public partial class Player : Character
             }
             // Both transforms are written from pos every frame of the entrance, so the two objects
             // stay in step whatever the physics did.
-            base.transform.position = pos;
+            transform.position = pos;
             objHold.transform.position = objHold.pos;
         }
         // Active state after the entrance. On entry the linked object is moved 10 units below its
@@ -2089,7 +2088,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 2 + Common.Rnd(7);
                 doAnim(walkAnim, 0.8f);
@@ -2149,8 +2148,8 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball6 = MapManager.getClosestFireball(this);
-                    if (closestFireball6 && ((Mathf.Abs((closestFireball6.pos.x + (closestFireball6.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball6.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball6.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -2162,7 +2161,7 @@ public partial class Player : Character
                         return;
                     }
                     // The wake counter here checks the target's height against pos.y + 1 and runs
-                    // before the close-range gate, so it needs no dist test.
+                    // before the close-range gate, so it needs no depthGap test.
                     if (((wakeFrame + 2) >= Common.FrameCount()) && (Mathf.Abs(targetObj.pos.x - pos.x) < 2.5f) && (Mathf.Abs((targetObj.pos.y - (pos.y + 1f))) < 2f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
@@ -2175,7 +2174,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if ((Mathf.Abs(targetObj.pos.x - pos.x) < item.aiAttackRange.x) && (Mathf.Abs(targetObj.pos.z - pos.z) < item.aiAttackRange.z) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
@@ -2258,7 +2257,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 4 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < GameUI.aiPersuePercent)
@@ -2320,14 +2319,14 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball7 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
                     // Projectile threat test: the projectile must be farther than 2.5 away 2
                     // frames ahead, yet within 5 after 5 frames, so it is coming in rather than
                     // already on top. For example, one 6 units away closing at 0.5 per frame is 5
                     // away after 2 frames and 3.5 after 5, which counts as a threat.
-                    if (closestFireball7 && ((Common.getDist3((closestFireball7.pos + (closestFireball7.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball7.pos + (closestFireball7.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball7.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 40))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 40))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -2348,7 +2347,7 @@ public partial class Player : Character
                     // stateFrame == 1 can only be true on the first frame in this state. With the
                     // think rule above, that means the opening counter is only ever tried once per
                     // entry.
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 15))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 15))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
@@ -2356,7 +2355,7 @@ public partial class Player : Character
                     }
                     // Anti-air band: the target is about 3 units up and within 4 on the ground
                     // plane. A roll below 70 picks the anti-air, otherwise a jump.
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 70)
                         {
@@ -2369,14 +2368,14 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    // dist (depth only) and dist3 (height) gate the close choices. The ranges
-                    // inside use dist2, the ground-plane distance.
-                    if (dist < 2f && (dist3 < 2.5f))
+                    // depthGap (depth only) and heightGap (height) gate the close choices. The ranges
+                    // inside use groundDist, the ground-plane distance.
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
                         // The second setState replaces the first when the target is lower than
                         // this fighter, or on a roll below 40, turning the plain attack into
                         // S_LOWATTACK.
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -2386,13 +2385,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 7f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist > 4f) && (groundDist < 7f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
@@ -2439,7 +2438,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1.2f;
                 targetDist = 1 + Common.Rnd(5);
                 doAnim(walkAnim, 0.8f);
@@ -2502,19 +2501,19 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball8 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
                     // A projectile within 1.5 in 3D is blocked on the spot. This branch returns
                     // without calling sendAction, unlike the dodge choices below.
-                    if (closestFireball8 && (Common.getDist3(closestFireball8.pos - pos) < 1.5f))
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 1.5f))
                     {
                         // shakeDelay is cleared together with the block.
                         setState(S_BLOCK);
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball8 && ((Common.getDist3((closestFireball8.pos + (closestFireball8.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball8.pos + (closestFireball8.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball8.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
                     {
                         // For an incoming projectile: a jump on a roll below 60. Otherwise, with
                         // item.hasAirCombo, an air combo on a roll below 60. Otherwise the special
@@ -2541,13 +2540,13 @@ public partial class Player : Character
                     }
                     // As above, the opening counter can only be tried on the first frame of this
                     // mode.
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 30))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 30))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 30))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 30))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -2560,24 +2559,24 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
                         // A grab is only tried when item.aiGrabAnim is not the empty string and
                         // the target is within 2 on the ground plane.
-                        if ((item.aiGrabAnim != string.Empty) && (dist2 < 2f) && (Common.Rnd(100, this) < 30))
+                        if ((item.aiGrabAnim != string.Empty) && (groundDist < 2f) && (Common.Rnd(100, this) < 30))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
                         // Supers are held back until the frame count passes aiSuperFrame.
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 4f) && (Common.Rnd(100, this) < 10)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 4f) && (Common.Rnd(100, this) < 10)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < 30))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < 30))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 50))
@@ -2587,31 +2586,31 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 6f) && (Common.Rnd(100, this) < 20))
+                        if ((groundDist > 4f) && (groundDist < 6f) && (Common.Rnd(100, this) < 20))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 12))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 12))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if (item.hasAirCombo && (dist2 > 4f) && (dist2 < 6f) && (Common.Rnd(100, this) < 15))
+                        if (item.hasAirCombo && (groundDist > 4f) && (groundDist < 6f) && (Common.Rnd(100, this) < 15))
                         {
                             setState(AI_AIRCOMBO);
                             sendAction();
                             return;
                         }
-                        if (item.hasAirCombo && (dist2 < 3f) && (Common.Rnd(100, this) < 10))
+                        if (item.hasAirCombo && (groundDist < 3f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(AI_AIRCOMBO);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 18))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 18))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -2622,7 +2621,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 12))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 12))
                         {
                             setState(AIROLL);
                             sendAction();
@@ -2631,7 +2630,7 @@ public partial class Player : Character
                         // The second roll first turns the fighter round by pi. That changes the
                         // facing only: the roll's speed still comes from vel.x, or from dirX if
                         // vel.x is 0, at its first frame.
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 8))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -2639,7 +2638,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -2695,7 +2694,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 // The float Rnd overload is used here for the distance, unlike the integer form in
                 // the other states.
@@ -2760,16 +2759,16 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball9 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball9 && (Common.getDist3(closestFireball9.pos - pos) < 1.5f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 1.5f))
                     {
                         setState(S_BLOCK);
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball9 && ((Common.getDist3((closestFireball9.pos + (closestFireball9.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball9.pos + (closestFireball9.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball9.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -2793,7 +2792,7 @@ public partial class Player : Character
                     }
                     // The opening counter in this mode reaches to 2.5 and fires on a roll below
                     // 60.
-                    if ((stateFrame == 1) && (dist2 < 2.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 60))
+                    if ((stateFrame == 1) && (groundDist < 2.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 60))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
@@ -2812,21 +2811,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if ((item.aiGrabAnim != string.Empty) && (dist2 < 2f) && (Common.Rnd(100, this) < 30))
+                        if ((item.aiGrabAnim != string.Empty) && (groundDist < 2f) && (Common.Rnd(100, this) < 30))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 4f) && (Common.Rnd(100, this) < 10)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 4f) && (Common.Rnd(100, this) < 10)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < 20))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < 20))
                         {
                             setState(attackState);
                             // In this mode the low attack replaces the plain one only when the
@@ -2840,25 +2839,25 @@ public partial class Player : Character
                         }
                         // The ranged attack fires at any ground distance under 6, on a roll below
                         // 60.
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 60))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 60))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if (item.hasAirCombo && (dist2 > 4f) && (dist2 < 7f) && (Common.Rnd(100, this) < 35))
+                        if (item.hasAirCombo && (groundDist > 4f) && (groundDist < 7f) && (Common.Rnd(100, this) < 35))
                         {
                             setState(AI_AIRCOMBO);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 12))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 12))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 8))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -2913,7 +2912,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 3 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -2976,12 +2975,12 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball10 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
                     // A projectile within 2 in 3D: a roll below 50 gives the anti-projectile move,
                     // otherwise a block. As with the other close blocks, no sendAction follows.
-                    if (closestFireball10 && (Common.getDist3(closestFireball10.pos - pos) < 2f))
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 50)
                         {
@@ -2994,7 +2993,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball10 && ((Common.getDist3((closestFireball10.pos + (closestFireball10.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball10.pos + (closestFireball10.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball10.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3012,13 +3011,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 25))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 25))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 30))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 30))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3033,29 +3032,29 @@ public partial class Player : Character
                     }
                     // This super test sits outside the close-range gate, so only ground distance
                     // under 6, item.hasSuper, the aiSuperFrame wait and a roll below 50 decide it.
-                    if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 6f) && (Common.Rnd(100, this) < 50)))
+                    if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 6f) && (Common.Rnd(100, this) < 50)))
                     {
                         setState(S_SUPER);
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
                         // The grab needs the target within 2 in height and 3 on the ground, with
                         // the chance taken from item.aiGrabPercent.
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 3f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 3f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 4f) && (Common.Rnd(100, this) < 20))
+                        if ((groundDist > 2f) && (groundDist < 4f) && (Common.Rnd(100, this) < 20))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 25))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 25))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3068,7 +3067,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -3078,19 +3077,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 7f) && (Common.Rnd(100, this) < 13))
+                        if ((groundDist > 2f) && (groundDist < 7f) && (Common.Rnd(100, this) < 13))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 15))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 15))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 20))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 20))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3101,7 +3100,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -3148,7 +3147,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 3 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < 40)
@@ -3210,10 +3209,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball11 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball11 && (Common.getDist3(closestFireball11.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -3226,7 +3225,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball11 && ((Common.getDist3((closestFireball11.pos + (closestFireball11.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball11.pos + (closestFireball11.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball11.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 30))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 30))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3255,13 +3254,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 10))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 10))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3274,23 +3273,23 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
                         // A super is tried first at mid range, 2 to 5 on the ground plane, before
                         // the grab.
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 > 2f) && (dist2 < 5f) && (Common.Rnd(100, this) < 40)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist > 2f) && (groundDist < 5f) && (Common.Rnd(100, this) < 40)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3301,7 +3300,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -3311,13 +3310,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 5f) && (Common.Rnd(100, this) < 15))
+                        if ((groundDist > 3f) && (groundDist < 5f) && (Common.Rnd(100, this) < 15))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
@@ -3325,13 +3324,13 @@ public partial class Player : Character
                         }
                         // A low attack can also be picked directly, out to 7, without first trying
                         // the plain attack.
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(S_LOWATTACK);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3344,7 +3343,7 @@ public partial class Player : Character
                         }
                         // A backward hop: x speed is set against dirX, away from the target, while
                         // depth still moves toward it.
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3356,13 +3355,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -3411,7 +3410,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 3 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < GameUI.aiPersuePercent)
@@ -3473,10 +3472,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball12 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball12 && ((Common.getDist3((closestFireball12.pos + (closestFireball12.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball12.pos + (closestFireball12.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball12.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 40))))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 40))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3494,13 +3493,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 15))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 15))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3513,9 +3512,9 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3526,7 +3525,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -3536,13 +3535,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist > 4f) && (groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
@@ -3550,7 +3549,7 @@ public partial class Player : Character
                         }
                         // The last three choices (jump, roll, turned roll) each have a roll below
                         // 2, so they act mostly as rare variety.
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 2))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 2))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3561,13 +3560,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 2))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 2))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 2))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 2))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -3616,7 +3615,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 2 + Common.Rnd(3);
                 if (Common.Rnd(100, this) < GameUI.aiPersuePercent)
@@ -3678,10 +3677,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball13 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball13 && ((Common.getDist3((closestFireball13.pos + (closestFireball13.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball13.pos + (closestFireball13.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball13.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3699,13 +3698,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((stateFrame == 1) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 18))
+                    if ((stateFrame == 1) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 18))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3718,9 +3717,9 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3731,7 +3730,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -3741,13 +3740,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3758,13 +3757,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -3813,7 +3812,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 3 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -3876,10 +3875,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball14 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball14 && (Common.getDist3(closestFireball14.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -3892,7 +3891,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball14 && ((Common.getDist3((closestFireball14.pos + (closestFireball14.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball14.pos + (closestFireball14.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball14.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 60))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3917,7 +3916,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 40))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 40))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -3930,21 +3929,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 > 2f) && (dist2 < 5f) && (Common.Rnd(100, this) < 40)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist > 2f) && (groundDist < 5f) && (Common.Rnd(100, this) < 40)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 20))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 20))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3955,7 +3954,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -3965,19 +3964,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 15))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 15))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 12))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 12))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 10))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -3988,19 +3987,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 6))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 6))
                         {
                             setState(AIJUMP);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 10))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -4049,7 +4048,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio * 1f;
                 targetDist = 3 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -4112,10 +4111,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball15 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball15 && (Common.getDist3(closestFireball15.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4128,7 +4127,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball15 && ((Common.getDist3((closestFireball15.pos + (closestFireball15.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball15.pos + (closestFireball15.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball15.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 35))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 35))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -4153,7 +4152,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 30))
+                    if ((groundDist < 4.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 2f)) < 1.8f) && (Common.Rnd(100, this) < 30))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4166,21 +4165,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 30)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 30)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 13))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 13))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4191,7 +4190,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -4201,13 +4200,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 23))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 23))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 10))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
@@ -4215,7 +4214,7 @@ public partial class Player : Character
                         }
                         // The short jump chosen here sets only depth speed, scaled by
                         // aiJumpSpeedRatio. Its own setup then replaces the velocity.
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(AI_SHORTJUMP);
                             if (!isPlatformer)
@@ -4225,19 +4224,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -4250,7 +4249,7 @@ public partial class Player : Character
             }
         }
         // Boss whose super check runs before the close-range gate needs the height test. Only
-        // depth (dist) is required for it.
+        // depth (depthGap) is required for it.
         if (state == AI_HANGER)
         {
             if (stateFrame == 1)
@@ -4286,7 +4285,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -4353,10 +4352,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball16 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball16 && (Common.getDist3(closestFireball16.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4369,7 +4368,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball16 && ((Common.getDist3((closestFireball16.pos + (closestFireball16.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball16.pos + (closestFireball16.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball16.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -4387,13 +4386,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (((wakeFrame + 2) >= Common.FrameCount()) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
+                    if (((wakeFrame + 2) >= Common.FrameCount()) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 10))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 10))
                     {
                         if (Common.Rnd(100, this) < 70)
                         {
@@ -4406,25 +4405,25 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    // The super needs only dist below 2 in depth, plus the aiSuperFrame wait,
+                    // The super needs only depthGap below 2 in depth, plus the aiSuperFrame wait,
                     // item.hasSuper, ground distance under 4 and a roll below 50. The target's
                     // height is not checked.
-                    if (dist < 2f && (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 4f) && (Common.Rnd(100, this) < 50))))
+                    if (depthGap < 2f && (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 4f) && (Common.Rnd(100, this) < 50))))
                     {
                         setState(S_SUPER);
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
                         // The close hop goes away from the target in x (-1 times dirX).
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4435,7 +4434,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -4445,19 +4444,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 7f) && (Common.Rnd(100, this) < 24))
+                        if ((groundDist > 2f) && (groundDist < 7f) && (Common.Rnd(100, this) < 24))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 5f) && (dist2 < 7f) && (Common.Rnd(100, this) < 9))
+                        if ((groundDist > 5f) && (groundDist < 7f) && (Common.Rnd(100, this) < 9))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4468,7 +4467,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -4515,7 +4514,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(4);
                 doAnim(walkAnim, 0.8f);
@@ -4578,10 +4577,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball17 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball17 && (Common.getDist3(closestFireball17.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4594,7 +4593,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball17 && ((Common.getDist3((closestFireball17.pos + (closestFireball17.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball17.pos + (closestFireball17.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball17.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -4612,13 +4611,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (((wakeFrame + 2) >= Common.FrameCount()) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
+                    if (((wakeFrame + 2) >= Common.FrameCount()) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 10))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 10))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4631,21 +4630,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 4f) && (Common.Rnd(100, this) < 50)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 4f) && (Common.Rnd(100, this) < 50)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4656,7 +4655,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -4666,19 +4665,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 7f) && (Common.Rnd(100, this) < 14))
+                        if ((groundDist > 2f) && (groundDist < 7f) && (Common.Rnd(100, this) < 14))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 5f) && (dist2 < 7f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist > 5f) && (groundDist < 7f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4689,19 +4688,19 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIJUMP);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             angle += Mathf.PI;
                             transform.eulerAngles = new Vector3(0f, (angle * 180f) / Mathf.PI, 0f);
@@ -4750,7 +4749,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < 40)
@@ -4812,10 +4811,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball18 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball18 && (Common.getDist3(closestFireball18.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -4828,7 +4827,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball18 && ((Common.getDist3((closestFireball18.pos + (closestFireball18.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball18.pos + (closestFireball18.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball18.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -4846,13 +4845,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (((wakeFrame + 2) >= Common.FrameCount()) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
+                    if (((wakeFrame + 2) >= Common.FrameCount()) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 70)
                         {
@@ -4865,21 +4864,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 5f) && (Common.Rnd(100, this) < 15)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 5f) && (Common.Rnd(100, this) < 15)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4890,7 +4889,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -4900,26 +4899,26 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 7f) && (Common.Rnd(100, this) < 14))
+                        if ((groundDist > 2f) && (groundDist < 7f) && (Common.Rnd(100, this) < 14))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
                         // The low attack here is not tied to the target being lower.
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 18))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 18))
                         {
                             setState(S_LOWATTACK);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 6))
+                        if ((groundDist < 6f) && (Common.Rnd(100, this) < 6))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 5f) && (dist2 < 7f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist > 5f) && (groundDist < 7f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -4930,7 +4929,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -4972,7 +4971,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < 40)
@@ -5034,10 +5033,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball19 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball19 && (Common.getDist3(closestFireball19.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -5050,7 +5049,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball19 && ((Common.getDist3((closestFireball19.pos + (closestFireball19.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball19.pos + (closestFireball19.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball19.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 22))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -5068,13 +5067,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (((wakeFrame + 2) >= Common.FrameCount()) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
+                    if (((wakeFrame + 2) >= Common.FrameCount()) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 15))
                     {
                         if (Common.Rnd(100, this) < 70)
                         {
@@ -5087,21 +5086,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 < 5f) && (Common.Rnd(100, this) < 15)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist < 5f) && (Common.Rnd(100, this) < 15)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5112,7 +5111,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -5122,25 +5121,25 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 2f) && (dist2 < 7f) && (Common.Rnd(100, this) < 10))
+                        if ((groundDist > 2f) && (groundDist < 7f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 7f) && (Common.Rnd(100, this) < 10))
+                        if ((groundDist < 7f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(S_LOWATTACK);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 5f) && (dist2 < 7f) && (Common.Rnd(100, this) < 6))
+                        if ((groundDist > 5f) && (groundDist < 7f) && (Common.Rnd(100, this) < 6))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5151,7 +5150,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -5198,7 +5197,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 3 + Common.Rnd(4);
                 if (Common.Rnd(100, this) < 40)
@@ -5260,10 +5259,10 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball20 = MapManager.getClosestFireball(this);
-                    float dist2 = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                    float dist3 = Mathf.Abs(targetObj.pos.y - pos.y);
-                    if (closestFireball20 && (Common.getDist3(closestFireball20.pos - pos) < 2f))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    float groundDist = Common.getDist(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
+                    float heightGap = Mathf.Abs(targetObj.pos.y - pos.y);
+                    if (closestFireball && (Common.getDist3(closestFireball.pos - pos) < 2f))
                     {
                         if (Common.Rnd(100, this) < 30)
                         {
@@ -5276,7 +5275,7 @@ public partial class Player : Character
                         shakeDelay = 0;
                         return;
                     }
-                    if (closestFireball20 && ((Common.getDist3((closestFireball20.pos + (closestFireball20.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball20.pos + (closestFireball20.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball20.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 30))))
+                    if (closestFireball && ((Common.getDist3((closestFireball.pos + (closestFireball.vel * 2f)) - pos) > 2.5f) && (Common.getDist3((closestFireball.pos + (closestFireball.vel * 5f)) - pos) < 5f) && ((Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Common.Rnd(100, this) < 30))))
                     {
                         if (Common.Rnd(100, this) < 60)
                         {
@@ -5294,13 +5293,13 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (((wakeFrame + 2) >= Common.FrameCount()) && (dist2 < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
+                    if (((wakeFrame + 2) >= Common.FrameCount()) && (groundDist < 2.3f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 25))
+                    if ((groundDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 25))
                     {
                         if (Common.Rnd(100, this) < 70)
                         {
@@ -5313,21 +5312,21 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (dist3 < 2.5f))
+                    if (depthGap < 2f && (heightGap < 2.5f))
                     {
-                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (dist2 > 2f) && (dist2 < 5f) && (Common.Rnd(100, this) < 15)))
+                        if (Common.FrameCount() > aiSuperFrame && (item.hasSuper && (groundDist > 2f) && (groundDist < 5f) && (Common.Rnd(100, this) < 15)))
                         {
                             setState(S_SUPER);
                             sendAction();
                             return;
                         }
-                        if ((dist3 < 2f) && (item.aiGrabAnim != string.Empty) && (dist2 < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
+                        if ((heightGap < 2f) && (item.aiGrabAnim != string.Empty) && (groundDist < 2.5f) && (Common.Rnd(100, this) < item.aiGrabPercent))
                         {
                             setState(AI_GRAB);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5340,7 +5339,7 @@ public partial class Player : Character
                         }
                         // This close hop sets depth speed only, so it rises with whatever vel.x
                         // the walk code left this frame.
-                        if ((dist2 < 3f) && (Common.Rnd(100, this) < 4))
+                        if ((groundDist < 3f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5350,7 +5349,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 4f) && (Common.Rnd(100, this) < 3))
+                        if ((groundDist < 4f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5361,7 +5360,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((groundDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(attackState);
                             if ((targetObj.pos.y < pos.y) || (Common.Rnd(100, this) < 40))
@@ -5371,25 +5370,25 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if (item.hasAirCombo && (dist2 > 4f) && (dist2 < 7f) && (Common.Rnd(100, this) < 15))
+                        if (item.hasAirCombo && (groundDist > 4f) && (groundDist < 7f) && (Common.Rnd(100, this) < 15))
                         {
                             setState(AI_AIRCOMBO);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 7f) && (Common.Rnd(100, this) < 23))
+                        if ((groundDist > 3f) && (groundDist < 7f) && (Common.Rnd(100, this) < 23))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 5f) && (Common.Rnd(100, this) < 7))
+                        if ((groundDist < 5f) && (Common.Rnd(100, this) < 7))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 5f) && (dist2 < 7f) && (Common.Rnd(100, this) < 8))
+                        if ((groundDist > 5f) && (groundDist < 7f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5400,7 +5399,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 5))
+                        if ((groundDist > 3f) && (groundDist < 6f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(AIJUMP);
                             sendAction();
@@ -5454,7 +5453,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 2 + Common.Rnd(7);
                 doAnim(walkAnim, 0.8f);
@@ -5517,11 +5516,11 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    // dist2 here is the full 3D distance, so the height gap counts toward every
+                    // fullDist here is the full 3D distance, so the height gap counts toward every
                     // range below.
-                    float dist2 = Common.getDist3(targetObj.pos, pos);
-                    GameObj closestFireball21 = MapManager.getClosestFireball(this);
-                    if (closestFireball21 && ((Mathf.Abs((closestFireball21.pos.x + (closestFireball21.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball21.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball21.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
+                    float fullDist = Common.getDist3(targetObj.pos, pos);
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -5534,47 +5533,47 @@ public partial class Player : Character
                     }
                     // The counter here is not limited to the wake window. Any target within 2.5
                     // and near chest height can trigger it, on a roll below 20.
-                    if ((dist2 < 2.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 20))
+                    if ((fullDist < 2.5f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 1f)) < 2f) && (Common.Rnd(100, this) < 20))
                     {
                         setState(item.aiCounterAttack);
                         sendAction();
                         return;
                     }
-                    if ((dist2 < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 18))
+                    if ((fullDist < 4f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 18))
                     {
                         setState(item.aiAntiAir);
                         sendAction();
                         return;
                     }
-                    // Only the height test gates these choices. There is no depth (dist)
+                    // Only the height test gates these choices. There is no depth (depthGap)
                     // requirement in this state.
                     if (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f)
                     {
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((fullDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(item.aiAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 6f) && (Common.Rnd(100, this) < 9))
+                        if ((fullDist < 6f) && (Common.Rnd(100, this) < 9))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 11f) && (Common.Rnd(100, this) < 18))
+                        if ((fullDist > 4f) && (fullDist < 11f) && (Common.Rnd(100, this) < 18))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 10f) && (Common.Rnd(100, this) < 10))
+                        if ((fullDist < 10f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 10f) && (Common.Rnd(100, this) < 8))
+                        if ((fullDist > 4f) && (fullDist < 10f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5585,7 +5584,7 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if (item.hasSuper && (dist2 < 5f) && (Common.Rnd(100, this) < 3))
+                        if (item.hasSuper && (fullDist < 5f) && (Common.Rnd(100, this) < 3))
                         {
                             setState(S_SUPER);
                             sendAction();
@@ -5624,7 +5623,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 targetDist = 4 + Common.Rnd(7);
                 doAnim(walkAnim, 0.8f);
@@ -5689,8 +5688,8 @@ public partial class Player : Character
             {
                 if ((ownerID == Common.getMyPlayerID()) || (targetID == Common.getMyPlayerID()))
                 {
-                    GameObj closestFireball22 = MapManager.getClosestFireball(this);
-                    if (closestFireball22 && ((Mathf.Abs((closestFireball22.pos.x + (closestFireball22.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball22.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball22.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 3f)) - pos.x) < 4f) && (Mathf.Abs(closestFireball.pos.y - pos.y) < 2f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 50)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -5701,8 +5700,8 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    // dist2 is the 3D distance, so range checks below include height.
-                    float dist2 = Common.getDist3(targetObj.pos, pos);
+                    // fullDist is the 3D distance, so range checks below include height.
+                    float fullDist = Common.getDist3(targetObj.pos, pos);
                     if ((Mathf.Abs(targetObj.pos.x - pos.x) < 4f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Mathf.Abs(targetObj.pos.y - (pos.y + 3f)) < 2f) && (Common.Rnd(100, this) < 17))
                     {
                         setState(item.aiAntiAir);
@@ -5713,31 +5712,31 @@ public partial class Player : Character
                     {
                         // An unconditional counter within 2.5 on a roll below 20, placed before
                         // the plain attack.
-                        if ((dist2 < 2.5f) && (Common.Rnd(100, this) < 20))
+                        if ((fullDist < 2.5f) && (Common.Rnd(100, this) < 20))
                         {
                             setState(item.aiCounterAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
+                        if ((fullDist < item.aiAttackRange.x) && (Common.Rnd(100, this) < item.aiAttackPercent))
                         {
                             setState(item.aiAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 4f) && (dist2 < 8f) && (Common.Rnd(100, this) < 8))
+                        if ((fullDist > 4f) && (fullDist < 8f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(item.aiBallAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 5f) && (Common.Rnd(100, this) < 5))
+                        if ((fullDist > 3f) && (fullDist < 5f) && (Common.Rnd(100, this) < 5))
                         {
                             setState(item.aiCreativeAttack);
                             sendAction();
                             return;
                         }
-                        if ((dist2 > 3f) && (dist2 < 6f) && (Common.Rnd(100, this) < 8))
+                        if ((fullDist > 3f) && (fullDist < 6f) && (Common.Rnd(100, this) < 8))
                         {
                             setState(AIJUMP);
                             if (!isPlatformer)
@@ -5748,13 +5747,13 @@ public partial class Player : Character
                             sendAction();
                             return;
                         }
-                        if ((dist2 < 10f) && (Common.Rnd(100, this) < 10))
+                        if ((fullDist < 10f) && (Common.Rnd(100, this) < 10))
                         {
                             setState(AIROLL);
                             sendAction();
                             return;
                         }
-                        if (item.hasSuper && (dist2 < 5f) && (Common.Rnd(100, this) < 4))
+                        if (item.hasSuper && (fullDist < 5f) && (Common.Rnd(100, this) < 4))
                         {
                             setState(S_SUPER);
                             sendAction();
@@ -5820,7 +5819,7 @@ public partial class Player : Character
                 dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
                 dirZ = (pos.z < targetObj.pos.z) ? 1 : -1;
                 angle = Mathf.Atan2(targetObj.pos.x - pos.x, targetObj.pos.z - pos.z);
-                targetAngle = (angle + -1f) + Common.Rnd(2f, this);
+                targetAngle = (angle - 1f) + Common.Rnd(2f, this);
                 walkSpeed = defaultWalkSpeed * GameUI.aiWalkRatio;
                 // The preferred distance is 7 to 12, farther than the other bosses, unless the
                 // press-in roll brings it inside attack range.
@@ -5888,11 +5887,11 @@ public partial class Player : Character
                     // dirX is refreshed toward the target before choosing, so any jump or roll
                     // below uses the current side.
                     dirX = (pos.x < targetObj.pos.x) ? 1 : -1;
-                    GameObj closestFireball23 = MapManager.getClosestFireball(this);
+                    GameObj closestFireball = MapManager.getClosestFireball(this);
                     // This dodge projects the projectile 6 frames ahead in x and needs it within
                     // 3. Height is ignored, so it jumps even for projectiles passing above or
                     // below.
-                    if (closestFireball23 && ((Mathf.Abs((closestFireball23.pos.x + (closestFireball23.vel.x * 6f)) - pos.x) < 3f) && (Mathf.Abs(closestFireball23.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
+                    if (closestFireball && ((Mathf.Abs((closestFireball.pos.x + (closestFireball.vel.x * 6f)) - pos.x) < 3f) && (Mathf.Abs(closestFireball.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < 40)))
                     {
                         setState(AIJUMP);
                         if (!isPlatformer)
@@ -5911,7 +5910,7 @@ public partial class Player : Character
                         sendAction();
                         return;
                     }
-                    if (dist < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
+                    if (depthGap < 2f && (Mathf.Abs(targetObj.pos.y - pos.y) < 2.5f))
                     {
                         if (((wakeFrame + 2) >= Common.FrameCount()) && (Mathf.Abs(targetObj.pos.x - pos.x) < 2.8f) && (Mathf.Abs(targetObj.pos.z - pos.z) < 2f) && (Common.Rnd(100, this) < item.aiWakePercent))
                         {
