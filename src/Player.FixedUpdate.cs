@@ -81,7 +81,7 @@ public partial class Player : Character
 		if (isAI && (Common.FrameCount () - spawnFrame) % 120 == 0) {
 			GameObj owner = null;
 			if (ownerID != null) {
-				owner = (GameObj)(MapManager.objectMap [ownerID]);
+				owner = (GameObj)MapManager.objectMap [ownerID];
 			}
 			if (!owner) {
 				ownerID = Common.getMyPlayerID ();
@@ -359,7 +359,7 @@ public partial class Player : Character
 				}
 				else if (!objPickup.control || objPickup.control.isGrounded) {
 					if (!objPickupCursor) {
-						objPickupCursor = (GameObject)Instantiate (MapManager.GetInstance().spawnList[6], Vector3.zero, Quaternion.identity);
+						objPickupCursor = Instantiate (MapManager.GetInstance().spawnList[6], Vector3.zero, Quaternion.identity);
 						objPickupCursor.transform.parent = MapManager.rootRoom.transform;
 					}
 					objPickupCursor.transform.position = objPickup.transform.position;

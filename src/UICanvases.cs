@@ -327,7 +327,7 @@ public class UICanvases : MonoBehaviour
 		}
 		Destroy (GameUI.objPauseMenu);
 		GameUI.isPaused = true;
-		GameUI.objPauseMenu = (GameObject)Instantiate(GameUI.GetInstance().objPause, Vector3.zero, Quaternion.identity);
+		GameUI.objPauseMenu = Instantiate(GameUI.GetInstance().objPause, Vector3.zero, Quaternion.identity);
 		GameUI.selectedButton = null;
 
 		GameObject.Find("btnChange").SetActive(GameUI.isMulti);
@@ -437,7 +437,7 @@ public class UICanvases : MonoBehaviour
 			this.transform.Find("btnBuy/Icon").gameObject.SetActive(false);
 			#endif
 
-			this.transform.Find ("btnBuy").gameObject.SetActive ((GameSave.instance.weaponLevel [weaponID] < GameUI.MAX_WEAPON_LV));
+			this.transform.Find ("btnBuy").gameObject.SetActive (GameSave.instance.weaponLevel [weaponID] < GameUI.MAX_WEAPON_LV);
 
 			this.transform.Find ("txtWeaponName").GetComponent<Text> ().text = this.transform.Find ("weapon" + weaponID + "/txtMoney (1)").GetComponent<Text> ().text;
 
@@ -452,66 +452,66 @@ public class UICanvases : MonoBehaviour
 		GameUI.currentWeaponID = weaponID;
 		this.transform.Find ("txtInfo").GetComponent<Text> ().text = GameUI.getWeaponDescription (weaponID);
 
-		Transform weapon2 = GameUI.objBG.transform.Find ("weaponParent/weapon");
-		if (weapon2) {
-			Destroy (weapon2.gameObject);
+		Transform oldWeapon = GameUI.objBG.transform.Find ("weaponParent/weapon");
+		if (oldWeapon) {
+			Destroy (oldWeapon.gameObject);
 		}
 
-		GameObject objWeapon1 = (GameObject)Instantiate (MapManager.GetInstance ().weaponList[weaponID], Vector3.zero, Quaternion.identity);
-		objWeapon1.transform.parent = GameUI.objBG.transform.Find ("weaponParent");
-		objWeapon1.transform.localPosition = Vector3.zero;
-		objWeapon1.transform.localEulerAngles = Vector3.zero;
+		GameObject objWeapon = Instantiate (MapManager.GetInstance ().weaponList[weaponID], Vector3.zero, Quaternion.identity);
+		objWeapon.transform.parent = GameUI.objBG.transform.Find ("weaponParent");
+		objWeapon.transform.localPosition = Vector3.zero;
+		objWeapon.transform.localEulerAngles = Vector3.zero;
 
-		if (objWeapon1.name.StartsWith ("tank")) {
-			objWeapon1.transform.localScale = new Vector3 (0.6f, 0.6f, 0.6f);
-			objWeapon1.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
+		if (objWeapon.name.StartsWith ("tank")) {
+			objWeapon.transform.localScale = new Vector3 (0.6f, 0.6f, 0.6f);
+			objWeapon.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("itembike")) {
-			objWeapon1.transform.localScale = new Vector3 (0.85f, 0.85f, 0.85f);
-			objWeapon1.transform.localPosition = new Vector3 (0, -0.5f, 0f);
+		if (objWeapon.name.StartsWith ("itembike")) {
+			objWeapon.transform.localScale = new Vector3 (0.85f, 0.85f, 0.85f);
+			objWeapon.transform.localPosition = new Vector3 (0, -0.5f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("itemshield")) {
-			objWeapon1.transform.localScale = new Vector3 (1.2f, 1.2f, 1.2f);
-			objWeapon1.transform.localPosition = new Vector3 (0, 0.1f, 0f);
+		if (objWeapon.name.StartsWith ("itemshield")) {
+			objWeapon.transform.localScale = new Vector3 (1.2f, 1.2f, 1.2f);
+			objWeapon.transform.localPosition = new Vector3 (0, 0.1f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("itemfoodburger")) {
-			objWeapon1.transform.localScale = new Vector3 (1.3f, 1.3f, 1.3f);
-			objWeapon1.transform.localPosition = new Vector3 (0, 0.1f, 0f);
+		if (objWeapon.name.StartsWith ("itemfoodburger")) {
+			objWeapon.transform.localScale = new Vector3 (1.3f, 1.3f, 1.3f);
+			objWeapon.transform.localPosition = new Vector3 (0, 0.1f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("itembomb")) {
-			objWeapon1.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+		if (objWeapon.name.StartsWith ("itembomb")) {
+			objWeapon.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
 		}
-		if (objWeapon1.name.StartsWith ("itemfirebomb")) {
-			objWeapon1.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+		if (objWeapon.name.StartsWith ("itemfirebomb")) {
+			objWeapon.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
 		}
-		if (objWeapon1.name.StartsWith ("itemturret")) {
-			objWeapon1.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
-			objWeapon1.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
+		if (objWeapon.name.StartsWith ("itemturret")) {
+			objWeapon.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+			objWeapon.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("dog")) {
-			objWeapon1.transform.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
-			objWeapon1.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
+		if (objWeapon.name.StartsWith ("dog")) {
+			objWeapon.transform.localScale = new Vector3 (0.9f, 0.9f, 0.9f);
+			objWeapon.transform.localPosition = new Vector3 (0f, -0.5f, 0f);
 		}
-		if (objWeapon1.name.StartsWith ("itemrocket")) {
-			objWeapon1.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-rocket
-			objWeapon1.transform.localScale = new Vector3 (1.1f, 1.1f, 1.1f);
-			objWeapon1.transform.localPosition = new Vector3 (0.2f,-0.5f, 0f);	//position-rocket
+		if (objWeapon.name.StartsWith ("itemrocket")) {
+			objWeapon.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-rocket
+			objWeapon.transform.localScale = new Vector3 (1.1f, 1.1f, 1.1f);
+			objWeapon.transform.localPosition = new Vector3 (0.2f,-0.5f, 0f);	//position-rocket
 		}
-		if (objWeapon1.name.StartsWith ("itemsword")) {
-			objWeapon1.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-sword
-			objWeapon1.transform.localPosition = new Vector3 (0f, -0.5f, 0f);		//position-sword
+		if (objWeapon.name.StartsWith ("itemsword")) {
+			objWeapon.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-sword
+			objWeapon.transform.localPosition = new Vector3 (0f, -0.5f, 0f);		//position-sword
 		}
-		if (objWeapon1.name.StartsWith ("itempole")) {
-			objWeapon1.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-pole
-			objWeapon1.transform.localScale = new Vector3 (1.2f, 1f, 1.2f);		//scale-pole
-			objWeapon1.transform.localPosition = new Vector3 (0f, -0.11f, 0f);	//position-pole
+		if (objWeapon.name.StartsWith ("itempole")) {
+			objWeapon.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-pole
+			objWeapon.transform.localScale = new Vector3 (1.2f, 1f, 1.2f);		//scale-pole
+			objWeapon.transform.localPosition = new Vector3 (0f, -0.11f, 0f);	//position-pole
 		}
-		if (objWeapon1.name.StartsWith ("itemgun")) {
-			objWeapon1.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-shotgun
-			objWeapon1.transform.localScale = new Vector3 (1.2f, 1.2f, 1.2f);	//scale-shotgun
-			objWeapon1.transform.localPosition = new Vector3 (0.2f, -0.2f, 0f);	//position-shotgun
+		if (objWeapon.name.StartsWith ("itemgun")) {
+			objWeapon.transform.localEulerAngles = new Vector3 (180f, 0f, 0f);	//angle-shotgun
+			objWeapon.transform.localScale = new Vector3 (1.2f, 1.2f, 1.2f);	//scale-shotgun
+			objWeapon.transform.localPosition = new Vector3 (0.2f, -0.2f, 0f);	//position-shotgun
 		}
-		objWeapon1.name = "weapon";
+		objWeapon.name = "weapon";
 	}
 	public void btnCharPurchase() {
 		GameUI.CustomLog ("btnCharPurchase");
@@ -770,7 +770,7 @@ public class UICanvases : MonoBehaviour
 			}
 		}
 		if (GameUI.myItem == null) {
-			Item item = (GameUI.myItem = new Item ("charjimothy"));
+			GameUI.myItem = new Item ("charjimothy");
 			GameSave.instance.equipListChar.Clear ();
 			GameSave.instance.equipListChar.Add ("charjimothy");
 		}
@@ -884,12 +884,12 @@ public class UICanvases : MonoBehaviour
 		}
 		if (GameUI.isLocalCoop() == false) {
 			for (int i = 0; i < GameSave.instance.equipListChar.Count; i++) {
-				GameObject g = (GameObject)Instantiate(GameUI.GetInstance().objCharSelectOrder, Vector3.zero, Quaternion.identity);
+				GameObject g = Instantiate(GameUI.GetInstance().objCharSelectOrder, Vector3.zero, Quaternion.identity);
 				g.transform.parent = this.transform.Find("charinfo");	//move displays into screen
 				g.transform.localScale = Vector3.one;
-				string charID = GameSave.instance.equipListChar[i];
-				charID = charID.Substring(4);
-				Transform charBtn = this.transform.Find("charpanel/" + charID);
+				string charName = GameSave.instance.equipListChar[i];
+				charName = charName.Substring(4);
+				Transform charBtn = this.transform.Find("charpanel/" + charName);
 				g.transform.position = charBtn.position;
 				g.GetComponent<Text>().text = "" + (i+1);
 				g.name = "charselectorder" + i;
@@ -901,18 +901,18 @@ public class UICanvases : MonoBehaviour
 			selectedCharLayer = objCharSelect.layer;
 		}
 		Destroy (objCharSelect);
-		int charID2 = 0;
+		int charID = 0;
 
 		//show selected character in model view
 		for (int i = 0; i < MapManager.GetInstance ().charList.Length; i++) {
 			if (MapManager.GetInstance ().charList [i] && MapManager.GetInstance ().charList [i].name == name) {
-				charID2 = i;
+				charID = i;
 
 				//set star level in display
 				for (int j = 1; j <= 3; j++) {
 					GameObject.Find("iconCharStar" + j).GetComponent<Image>().enabled = (myItem.starCount >= j);
 				}
-				GameObject.Find("txtCharLevel").GetComponent<Text>().text = "等级."+GameSave.instance.charLevel[charID2];
+				GameObject.Find("txtCharLevel").GetComponent<Text>().text = "等级."+GameSave.instance.charLevel[charID];
 
 				Transform charDisplayCharName = this.transform.Find("charinfo/txtCharName");
 				Text txtCharDisplayChar = charDisplayCharName.GetComponent<Text>();
@@ -924,7 +924,7 @@ public class UICanvases : MonoBehaviour
 
 
 				//create the model and scale in
-				objCharSelect = (GameObject)Instantiate (MapManager.GetInstance ().charList [charID2], selectionDisplay.position, selectionDisplay.rotation);
+				objCharSelect = Instantiate (MapManager.GetInstance ().charList [charID], selectionDisplay.position, selectionDisplay.rotation);
 
 
 				Vector3 oldScale = objCharSelect.transform.localScale;
@@ -939,8 +939,7 @@ public class UICanvases : MonoBehaviour
 					renderers [j].gameObject.layer = selectedCharLayer;
 				}
 
-				Player p = objCharSelect.GetComponent<Player> ();
-				Destroy(p);
+				Destroy(objCharSelect.GetComponent<Player> ());
 				Destroy(objCharSelect.GetComponent<SpinningChain>());
 				Destroy(objCharSelect.GetComponent<BoxCollider>());
 				break;
@@ -961,7 +960,7 @@ public class UICanvases : MonoBehaviour
 			GameUI.setActive (this.transform.Find ("starsbg/").gameObject, false);
 		}
 		GameUI.msgBoxStatus = "";
-		if (GameSave.instance.charStatus [charID2] == 0) {
+		if (GameSave.instance.charStatus [charID] == 0) {
 			this.transform.Find ("txtcharinfo").GetComponent<Text> ().text = ScriptLocalization.Get("Complete a game challenge to unlock this character");
 			this.transform.Find ("btnTry").gameObject.SetActive (Advertisement.IsReady ());
 			this.transform.Find ("btnPurchase").gameObject.SetActive (true);
@@ -977,7 +976,7 @@ public class UICanvases : MonoBehaviour
 				GameUI.msgBoxStatus = "purchaseChar?";
 			}
 			#endif
-		} else if (GameSave.instance.charStatus [charID2] == 1) {
+		} else if (GameSave.instance.charStatus [charID] == 1) {
 			int cost = myItem.starCount * 100;
 			if (myItem.starCount >= 3) {
 				cost = 100 + myItem.starCount * 100;
@@ -998,7 +997,7 @@ public class UICanvases : MonoBehaviour
 			if (myItem.skillList [i] != null) {
 				int offset_x = (count % 2)*240;
 				int offset_y = (count / 2)* 80;
-				GameObject skillDisplay = skillSlot[i] = (GameObject)Instantiate(skillType[i+3], new Vector3(0,0,0), Quaternion.identity);
+				GameObject skillDisplay = skillSlot[i] = Instantiate(skillType[i+3], new Vector3(0,0,0), Quaternion.identity);
 				skillDisplay.transform.parent = this.transform.Find("charinfo");	//move displays into screen
 				skillDisplay.transform.localScale = new Vector3(8f,8f,8f);
 				skillDisplay.transform.localPosition = new Vector3(150 + offset_x, 200 - offset_y, 0);
@@ -1086,8 +1085,7 @@ public class UICanvases : MonoBehaviour
 	public void btnPhotonRenameComplete() {
 		Common.PlayForcedSound ("click");
 		String jiancha = GameUI.objUI.transform.Find("uiLobby/inputField").GetComponent<InputField>().text;
-		bool TorF = PingBiZiCheck(jiancha);
-		if (TorF) {
+		if (PingBiZiCheck(jiancha)) {
 			PhotonMenu.getInstance().renameComplete();
 		} else {
 			GameUI.objUI.transform.Find("uiLobby/inputField").GetComponent<InputField>().text = UserInfo.m_userName;
@@ -1171,7 +1169,7 @@ public class UICanvases : MonoBehaviour
 	//----------------------recordkit
 	public void btnEveryPlayOn() {
 		GameUI.CustomLog ("btnEveryPlayOn");
-		ZPlayerPrefs.SetInt ("EVERYPLAY", 1);
+		ZPlayerPrefs.SetInt ("EVERYPLAY", uiEveryPlay.EVERYPLAY_ON);
 		if (Everyplay.IsSupported () && uiEveryPlay.GetInstance ()) {
 			uiEveryPlay.GetInstance().btnEveryPlayOn ();
 		}
@@ -1184,7 +1182,7 @@ public class UICanvases : MonoBehaviour
 		this.transform.Find ("BtnEveryPlayRecord/btnEveryPlayon").GetComponent<Image> ().sprite = Resources.Load ("btnyellowsquare", typeof(Sprite)) as Sprite;
 	}
 	public void btnEveryPlayOff() {
-		ZPlayerPrefs.SetInt ("EVERYPLAY", 0);
+		ZPlayerPrefs.SetInt ("EVERYPLAY", uiEveryPlay.EVERYPLAY_OFF);
 		if (Everyplay.IsSupported () && uiEveryPlay.GetInstance ()) {
 			uiEveryPlay.GetInstance ().btnEveryPlayOff();
 		}
@@ -1198,7 +1196,7 @@ public class UICanvases : MonoBehaviour
 
 	public void btnEveryPlayAuto() {
 		GameUI.CustomLog ("btnEveryPlayAuto");
-		ZPlayerPrefs.SetInt ("EVERYPLAY", 2);
+		ZPlayerPrefs.SetInt ("EVERYPLAY", uiEveryPlay.EVERYPLAY_AUTO);
 		if (Everyplay.IsSupported () && uiEveryPlay.GetInstance ()) {
 			uiEveryPlay.GetInstance().btnEveryPlayAuto ();
 		}
