@@ -29,7 +29,7 @@ public class PlayerBall : MonoBehaviour {
                 size = sphereObj.radius * 2;
             }
             
-            print(this.name + " OnTriggerEnter " + obj + " size " + size);
+            print(name + " OnTriggerEnter " + obj + " size " + size);
             obj.transform.parent = transform;
             obj.transform.localPosition *= 0.7f;
         }

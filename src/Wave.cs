@@ -62,7 +62,7 @@ public class Wave : MonoBehaviour
                 xWidth = fValue;
             }
             GameObj playerObj = (GameObj)GameUI.playerList[i];
-            if ((bool)playerObj)
+            if (playerObj)
             {
                 // A missing player keeps the camera's z instead.
                 posPlayerZ = playerObj.pos.z;
@@ -134,7 +134,7 @@ public class Wave : MonoBehaviour
                     list[i].isIdle = false;
                 }
             }
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
     }
 }

@@ -7,6 +7,6 @@ public class shareVideoPopup : MonoBehaviour
 	/// </summary>
 	public void DestroySelf()
 	{
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 }

@@ -31,7 +31,7 @@ public class spawnerBasic : MonoBehaviour
 		// removed too.
 		if(GameUI.isRumble && specialID > 1)
 		{
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 			return;
 		}
 
@@ -41,7 +41,7 @@ public class spawnerBasic : MonoBehaviour
 			// themselves.
 			if(spawnID > GameUI.currentMission.charList.Length -1)
 			{
-				Destroy(this.gameObject);
+				Destroy(gameObject);
 				return;
 			}
 			else
@@ -57,7 +57,7 @@ public class spawnerBasic : MonoBehaviour
 			// spawner is still destroyed.
 			if(MapManager.GetInstance().charList[i] && MapManager.GetInstance().charList[i].name == ("char" + charName))
 			{
-				GameObject se = (GameObject)Instantiate(MapManager.GetInstance().charList[i], transform.position, transform.rotation);
+				GameObject se = Instantiate(MapManager.GetInstance().charList[i], transform.position, transform.rotation);
 				GameObj go = se.GetComponent<GameObj>();
 
 				se.transform.parent = transform.parent;

@@ -28,7 +28,7 @@ public class spawnerBlackmoor : MonoBehaviour
 
 		if(MapManager.targetCamPos.x + spawnX > transform.position.x)
 		{
-			GameObject objRet = (GameObject)Instantiate(objSpawn, MapManager.rootRoom.transform);
+			GameObject objRet = Instantiate(objSpawn, MapManager.rootRoom.transform);
 			objRet.transform.position = transform.position;
 			objRet.transform.eulerAngles = transform.eulerAngles;
             spawnID++;

@@ -24,8 +24,8 @@ public class uiReplayKit : MonoBehaviour {
 
 		Destroy(gameObject);
 
-	    int firstPlay = ZPlayerPrefs.GetInt("REPLYKIT", 0, true);
-		if(firstPlay == 0){
+	    int replayKitSetting = ZPlayerPrefs.GetInt("REPLYKIT", 0, true);
+		if(replayKitSetting == 0){
 			isReplayKitEnabled = false;
 			gameObject.SetActive (false);
 		}

@@ -44,13 +44,13 @@ public class uipromoteIAP : MonoBehaviour
 	/// The sign carries the direction, with negative meaning fade out. Speed is 1/time, so 0.5 s
 	/// changes alpha by 2 per second.
 	/// </summary>
-	IEnumerator FadeSequence(float fadingOutTime)
+	IEnumerator FadeSequence(float signedFadeTime)
 	{
-		bool fadingOut = fadingOutTime < 0f;
-		float fadingOutSpeed = 1f / fadingOutTime;
+		bool fadingOut = signedFadeTime < 0f;
+		float fadeSpeed = 1f / signedFadeTime;
 		while ((GetComponent<CanvasGroup>().alpha > 0f && fadingOut) || (GetComponent<CanvasGroup>().alpha < 1f && !fadingOut))
 		{
-			GetComponent<CanvasGroup>().alpha += Time.deltaTime * fadingOutSpeed;
+			GetComponent<CanvasGroup>().alpha += Time.deltaTime * fadeSpeed;
 			yield return null;
 		}
 		// After fading out, the popup releases the active-popup slot and overlay, then destroys
