@@ -270,7 +270,7 @@ public class Character : GameObj
 		if (render == null || render.Length == 0 || !render [0]) {
 			return;
 		}
-		GameObject trail = (GameObject)Instantiate (render [0].gameObject, render [0].transform.position, render [0].transform.rotation);
+		GameObject trail = Instantiate (render [0].gameObject, render [0].transform.position, render [0].transform.rotation);
 		trail.transform.localScale = transform.localScale;
 		if (MapManager.rootRoom) {
 			trail.transform.parent = MapManager.rootRoom.transform;
@@ -1333,7 +1333,7 @@ public class Character : GameObj
 			return;
 		}
 		string n = map.weaponList [weaponID].name;
-		GameObject obj = (GameObject)Instantiate (map.weaponList [weaponID], transform.position, transform.rotation);
+		GameObject obj = Instantiate (map.weaponList [weaponID], transform.position, transform.rotation);
 		if (MapManager.rootRoom) {
 			obj.transform.parent = MapManager.rootRoom.transform;
 		}

@@ -287,7 +287,7 @@ public class GameUI : MonoBehaviour
 			}
 		} else if (s == ST_OUTFITS) {
 			objBG = new GameObject ("bg");
-			objCharModel = (GameObject)Instantiate (MapManager.GetInstance ().charList [getCharID ("charjimothy")], Vector3.zero, Quaternion.identity);
+			objCharModel = Instantiate (MapManager.GetInstance ().charList [getCharID ("charjimothy")], Vector3.zero, Quaternion.identity);
 			Destroy (objCharModel.GetComponent<Player> ());
 			objCharModel.name = "charjimothy";
 			objCharModel.transform.parent = objBG.transform;
@@ -337,7 +337,7 @@ public class GameUI : MonoBehaviour
 
 	static void spawnPlayer ()
 	{
-		GameObject obj = (GameObject)Instantiate (MapManager.GetInstance ().charList [mySkinID], CameraBound.current.spawnBound.transform.position, Quaternion.identity);
+		GameObject obj = Instantiate (MapManager.GetInstance ().charList [mySkinID], CameraBound.current.spawnBound.transform.position, Quaternion.identity);
 		obj.transform.parent = MapManager.rootRoom.transform;
 		Player p = obj.GetComponent<Player> ();
 		p.isHuman = true;
