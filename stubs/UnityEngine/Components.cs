@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 8: colliders and plain physics, renderers, camera, animation, audio, particles).
+// Stand-in for the Unity engine (colliders and plain physics, renderers, camera, animation, audio, particles).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 2: GameObject, Component, Behaviour, MonoBehaviour and its messages).
+// Stand-in for the Unity engine (GameObject, Component, Behaviour, MonoBehaviour and its messages).
 using System;
 using System.Collections;
 using System.Collections.Generic;

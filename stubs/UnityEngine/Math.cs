@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 5: vectors, quaternions, Mathf, Rect, Bounds, Color).
+// Stand-in for the Unity engine (vectors, quaternions, Mathf, Rect, Bounds, Color).
 using System;
 using System.Globalization;
 

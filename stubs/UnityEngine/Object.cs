@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 1: Object, Destroy, Instantiate, attributes).
+// Stand-in for the Unity engine (Object, Destroy, Instantiate, attributes).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 6: Input, Screen, Application, Debug, PlayerPrefs, QualitySettings).
+// Stand-in for the Unity engine (Input, Screen, Application, Debug, PlayerPrefs, QualitySettings).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

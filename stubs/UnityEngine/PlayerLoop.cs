@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 3: the scene, frames, time, coroutines).
+// Stand-in for the Unity engine (the scene, frames, time, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;

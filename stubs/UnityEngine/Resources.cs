@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 7: Resources, views (.prefab), Sprite, Texture2D, TextAsset, AudioClip).
+// Stand-in for the Unity engine (Resources, views (.prefab), Sprite, Texture2D, TextAsset, AudioClip).
 //
 // View format (Resources/<name>.prefab), one object a line:
 //   <path> : <Component> <Component>, ... <field>=<value> <field>=<value>

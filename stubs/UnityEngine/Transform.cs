@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 4: Transform and RectTransform).
+// Stand-in for the Unity engine (Transform and RectTransform).
 using System.Collections;
 using System.Collections.Generic;
 

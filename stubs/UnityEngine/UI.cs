@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 10: GUI, UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems).
+// Stand-in for the Unity engine (GUI, UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems).
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 9: WWW and UnityEngine.Networking.UnityWebRequest).
+// Stand-in for the Unity engine (WWW and UnityEngine.Networking.UnityWebRequest).
 // file:// URLs and plain paths are read from disk; http(s) goes through HttpClient. UnityWebRequest.hostOverrides
 // maps a host name to a base address (e.g. "coupons.example" -> "http://127.0.0.1:5123") that replaces the URL's
 // scheme, host and port before the request; that is how tests point the game's fixed server name at a local server.
